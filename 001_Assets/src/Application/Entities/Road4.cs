@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Telretor.Application.Entities
+{
+    public class Road4 : Road
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+namespace Telretor.Application.Entities
+{
+    public class Content2_2 : Content
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+namespace Telretor.Application.Entities
+{
+    public class Content3_21 : Content
+    {
+
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Telretor.Application.Entities
+{
+    public class Content4_20 : Content
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using Telretor.Entities;
+
+namespace Telretor.Application.Entities
+{
+    public class Decoration : GenerationItem
+    {
+
+    }
+}

@@ -1,0 +1,7 @@
+namespace Telretor.Application.Entities
+{
+    public class Content1_25 : Content
+    {
+        
+    }
+}

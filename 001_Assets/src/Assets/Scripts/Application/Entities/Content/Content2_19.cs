@@ -1,0 +1,7 @@
+namespace Telretor.Application.Entities
+{
+    public class Content2_19 : Content
+    {
+        
+    }
+}

@@ -1,0 +1,21 @@
+ namespace Telretor.Application.Entities
+{
+    using Telretor.Entities;
+
+    public class ShadowText : Text
+    {
+        public Text frontText;
+
+        public override void SetText(string parameter)
+        {
+            base.SetText(parameter);
+            frontText.SetText(parameter);
+        }
+
+        public void SetFontSize(int size)
+        {
+            GetComponent<UnityEngine.UI.Text>().fontSize = size;
+            frontText.GetComponent<UnityEngine.UI.Text>().fontSize = size;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using Telretor.Entities;
+using Telretor.Managers;
+
+namespace Telretor.Application.Popups {
+    public class Popup : Telretor.Popups.Popup {
+    }
+}

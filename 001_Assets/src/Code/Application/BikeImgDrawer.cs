@@ -1,0 +1,27 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+using Telretor.Entities;
+using Telretor.Application.Managers;
+
+namespace Telretor.Application.Entities
+{
+public class BikeImgDrawer : Node
+{
+    public Camera camera;
+    public BikeBase bike;
+
+    public RenderTexture GetTexture(ItemsManager.BikeData bikeData)
+    {
+        Activate();
+
+        bike.SetSkin(bikeData);
+        RenderTexture tex = new RenderTexture(512, 512, 24, RenderTextureFormat.Default);
+        camera.targetTexture = tex;
+        camera.Render();
+
+        Deactivate();
+        return camera.targetTexture;
+    }
+}
+}

@@ -1,0 +1,10 @@
+#pragma warning disable IDE0005
+namespace Telretor.Application.Entities
+{
+
+public class PlayerSkeleton : Skeleton
+{
+
+}
+
+}

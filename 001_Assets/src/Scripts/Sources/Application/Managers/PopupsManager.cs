@@ -1,0 +1,35 @@
+using Telretor.Application.Entities;
+using Telretor.Managers;
+
+namespace Telretor.Application.Managers
+{
+	public static class PopupsManager
+	{
+		public static void Initialize()
+		{
+			Subscribe();
+		}
+
+		private static void Subscribe()
+		{
+			Application.Events.FinishState += OnFinishState;
+		}
+
+		private static void OnFinishState()
+		{
+			var rateUsValue = CounterManager.values.ratingSet;
+			var isPreviousSettingsState = StatesManager.previousState != StatesManager.State.Settings;
+			var gameCondition = CounterManager.values.gamesCount % 5 == 0 && CounterManager.values.level > 2;
+
+			if (!rateUsValue && isPreviousSettingsState && gameCondition)
+			{
+				ShowRateUsPopup();
+			}
+		}
+
+		public static void ShowRateUsPopup()
+		{
+			Application.Events.OnRateUsPopupShowRequest();
+		}
+	}
+}

@@ -1,0 +1,43 @@
+namespace Telretor.Screens
+{
+    public class Screen : Presentations.Presentation
+    {
+        protected override void OnStartShowing()
+        {
+            base.OnStartShowing();
+
+            Events.OnScreenStartShowing(this);
+        }
+
+        protected override void OnStartHiding()
+        {
+            base.OnStartHiding();
+
+            Events.OnScreenStartHidding(this);
+        }
+
+        protected override void OnFinishShowing()
+        {
+            base.OnFinishShowing();
+
+            Events.OnScreenFinishShowing(this);
+
+            if (disableAnalyticsEvents == false)
+            {
+                Events.OnScreenShowed(GetType().Name);
+            }
+        }
+
+        protected override void OnFinishHiding()
+        {
+            base.OnFinishHiding();
+
+            Events.OnScreenFinishHidding(this);
+            
+            if (disableAnalyticsEvents == false)
+            {
+                Events.OnScreenHidden(GetType().Name);
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Telretor.Platform
+{
+    public class Internal
+    {
+        
+    }
+}
