@@ -22,7 +22,7 @@ namespace Telretor.Application.Managers
 
         static bool isPlayerMoved = false;
 
-        static Sound boxTriggeredSound;
+        static Telretor.Audio.Entities.Sound boxTriggeredSound;
 
         #region BikeMove
 
@@ -194,7 +194,7 @@ namespace Telretor.Application.Managers
         {
             switch (screen)
             {
-                case Settings screenSettings:
+                case Screens.Settings screenSettings:
                     Sound.Play(SettingsManager.sound.settingsScreenStartShowing);
                     break;
             }
@@ -204,7 +204,7 @@ namespace Telretor.Application.Managers
         {
             switch (screen)
             {
-                case Settings screenSettings:
+                case Screens.Settings screenSettings:
                     Sound.Play(SettingsManager.sound.settingsScreenStartHidding);
                     break;
             }
@@ -423,7 +423,7 @@ namespace Telretor.Application.Managers
             bool boxSoundSoundRate = Math.Probably(SettingsManager.sound.playerBoxTriggeredSoundRate);
 
             if (boxSoundIsEmpty || boxSoundSoundRate)
-                boxTriggeredSound = Sound.Play(SettingsManager.sound.playerBoxTriggered.Random()) as Sound;
+                boxTriggeredSound = Sound.Play(SettingsManager.sound.playerBoxTriggered.Random()) as Telretor.Audio.Entities.Sound;
         }
 
         #endregion

@@ -8,7 +8,7 @@ namespace Telretor.Application.Entities
 {
 public class BikeImgDrawer : Node
 {
-    public Camera camera;
+    public UnityEngine.Camera camera;
     public BikeBase bike;
 
     public RenderTexture GetTexture(ItemsManager.BikeData bikeData)

@@ -72,8 +72,8 @@ public class Player : Character, IPoolable
 	{
 		switch (state)
 		{
-			case State.RidingFirst:
-			case State.Riding:
+			case State.Start:
+			case State.Normal:
 				float controlSensitivity = SettingsManager.application.controlSensitivity * PlayerManager.GetSensitivity();
 
 				targetX += delta.x * controlSensitivity;
@@ -552,8 +552,8 @@ public class Player : Character, IPoolable
 			default:
 				switch (GetState())
 				{
-					case State.RidingFirst:
-					case State.Riding:
+					case State.Start:
+					case State.Normal:
 						ControlUpdate();
 						break;
 				}
@@ -572,8 +572,8 @@ public class Player : Character, IPoolable
 			default:
 				switch (GetState())
 				{
-					case State.RidingFirst:
-					case State.Riding:
+					case State.Start:
+					case State.Normal:
 						UpdateGroundDisnace();
 						UpdateFlip();
 						break;

@@ -94,14 +94,14 @@ namespace Telretor.Application.Screens
 
         private void ShowAds(System.Action callback)
         {
-            Ad.Show(Ad.Type.VIDEO, (Ad.Result result) =>
+            Ad.Show(Ad.Type.Video, (Ad.Result result) =>
             {
-                if (result == Ad.Result.FINISHED)
+                if (result == Ad.Result.Succeed)
                 {
                     callback();
                 }
 
-                if (result == Ad.Result.FAILED)
+                if (result == Ad.Result.Failed)
                 {
                     GetVideoRewardButton().Shake();
                 }

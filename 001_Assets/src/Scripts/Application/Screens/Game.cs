@@ -15,7 +15,7 @@ namespace Telretor.Application.Screens
 		public Text collectedText;
 		public RectTransform collectedTextRect;
 
-		protected Camera currentCamera;
+		protected UnityEngine.Camera currentCamera;
 		protected int collectedCoins;
 
 		protected int flipReward => SettingsManager.application.rewardFlip;

@@ -119,14 +119,14 @@ namespace Telretor.Application.Screens
         {
             Ad.Show(Ad.Type.Interstitial, (Ad.Result result) =>
             {
-                if (result == Ad.Result.Success)
+                if (result == Ad.Result.Succeed)
                 {
                     MissionsManager.ResetMissions();
                     newMissionsButton.Deactivate();
                     noThanksButton.Deactivate();
                     buttonOK.Activate();
                 }
-                else if (result == Ad.Result.Cancelled)
+                else if (result == Ad.Result.Failed)
                 {
                     newMissionsButton.Shake();
                 }

@@ -79,7 +79,7 @@ namespace Telretor.Platform
             Telretor.Settings.Settings.DisplaySettings p = Settings.settings.promotion.display;
             if (p == Telretor.Settings.Settings.DisplaySettings.Display) Show(Type.Promotion);
             Telretor.Settings.Settings.BannerDisplaySettings b = Settings.settings.banner.display;
-            if (b != Telretor.Settings.Settings.BannerDisplaySettings.Disable) Fetch(Type.Banner);
+            if (b != Telretor.Settings.Settings.BannerDisplaySettings.None) Fetch(Type.Banner);
             b = Settings.settings.banner.display;
             if (b == Telretor.Settings.Settings.BannerDisplaySettings.OnApplicationStart)
                 if (counters.banner == 0) Show(Type.Banner);
@@ -628,7 +628,7 @@ namespace Telretor.Platform
         private static void ShowBanner()
         {
             Telretor.Settings.Settings.BannerDisplaySettings d = Settings.settings.banner.display;
-            switch (d) { case Telretor.Settings.Settings.BannerDisplaySettings.Disable: break; default : provider.ShowBanner(); break; }
+            switch (d) { case Telretor.Settings.Settings.BannerDisplaySettings.None: break; default : provider.ShowBanner(); break; }
         }
         
         private static void ShowInterstitial()

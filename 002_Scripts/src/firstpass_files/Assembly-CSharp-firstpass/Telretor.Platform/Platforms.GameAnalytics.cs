@@ -98,7 +98,7 @@ namespace Telretor.Platform
             Publisher.Type p = Settings.settings.publisher;
             switch (p)
             {
-                case Publisher.Type.Telbetor:
+                case Publisher.Type.Telretor:
                     string interTimer = GameAnalyticsSDK.GameAnalytics.GetCommandCenterValueAsString("inter_timer", "30");
                     Settings.settings.interstitial.time = int.Parse(interTimer);
                     break;

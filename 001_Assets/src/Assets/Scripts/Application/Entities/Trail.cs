@@ -25,5 +25,10 @@ namespace Telretor.Application.Entities
             mpBlock.SetColor("_Color", color);
             GetComponent<Renderer>().SetPropertyBlock(mpBlock);
         }
+
+        public void ClearTrail()
+        {
+            GetComponent<TrailRenderer>().Clear();
+        }
     }
 }

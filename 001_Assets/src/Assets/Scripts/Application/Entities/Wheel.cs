@@ -14,15 +14,15 @@ namespace Telretor.Application.Entities
         {
             switch (StatesManager.currentState)
             {
-                case StatesManager.State.Over:
-                case StatesManager.State.BikeStore:
+                case StatesManager.State.Finish:
+                case StatesManager.State.Store:
                     break;
 
                 default:
                     switch (character.GetState())
                     {
                         case Character.State.Normal:
-                        case Character.State.Collided:
+                        case Character.State.Finish:
                             transform.Rotate(new Vector3(speed * character.GetSpeed() * Time.timeScale, 0, 0));
                             break;
                     }

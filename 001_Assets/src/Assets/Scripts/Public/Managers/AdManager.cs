@@ -45,17 +45,17 @@ namespace Telretor.Application.Managers {
         private static void OnStateChanged() {
             switch(StatesManager.previousState) {
                 case StatesManager.State.Finish:
-                    Ad.Hide(Ad.Type.Baner);
+                    Ad.Hide(Ad.Type.Banner);
                     break;
             }
         }
 
         private static void OnLoadingShowed(System.Action action) {
-            Ad.Hide(Ad.Type.Baner);
+            Ad.Hide(Ad.Type.Banner);
         }
 
         private static void OnAdSquareHideRequest() {
-            Ad.Hide(Ad.Type.Baner);
+            Ad.Hide(Ad.Type.Banner);
         }
     }
 }

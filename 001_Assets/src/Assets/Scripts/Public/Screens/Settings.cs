@@ -131,7 +131,7 @@ namespace Telretor.Application.Screens {
         }
 
         private void RemoveAD() {
-            Ad.ChangeState(Ad.State.No);
+            Ad.ChangeState(Ad.State.Disabled);
 
             CheckAdState();
         }

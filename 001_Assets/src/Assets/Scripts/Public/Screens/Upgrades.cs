@@ -123,9 +123,9 @@ namespace Telretor.Application.Screens {
         }
 
         protected virtual void TryShowAd(UpgradeButtonContainer buttonContainer, System.Action action) {
-            Ad.Show(Ad.Type.Rewarded, result => {
+            Ad.Show(Ad.Type.Incentivized, result => {
                 switch(result) {
-                    case Ad.Result.Completed:
+                    case Ad.Result.Succeed:
                         action.Invoke();
                         buttonContainer.ActivateParticle();
                         break;

@@ -242,9 +242,7 @@ namespace Telretor.Application.Entities
             {
                 
                 case StatesManager.State.Pause:
-                case StatesManager.State.Revive:
-                case StatesManager.State.StoreGame:
-                case StatesManager.State.StoreMenu:
+                case StatesManager.State.Store:
                     return;
                 default:
                     break;
@@ -257,7 +255,7 @@ namespace Telretor.Application.Entities
 
                 if (player.GetState() == Character.State.Crash)
                 {
-                    target = player.skeleton.boneHead.position;
+                    target = player.skeleton.boneHead.transform.position;
                 }
                 else
                 {

@@ -509,7 +509,7 @@ namespace Telretor.Application.Entities
 		{
 			switch(StatesManager.currentState)
 			{
-				case StatesManager.State.Start:
+				case StatesManager.State.Menu:
 				case StatesManager.State.Finish:
 				break;
 				default: UpdateStates(); break;
@@ -826,7 +826,7 @@ namespace Telretor.Application.Entities
 			switch (StatesManager.currentState)
 			{
 				case StatesManager.State.Game:
-				case StatesManager.State.Start:
+				case StatesManager.State.Menu:
 				case StatesManager.State.Finish:
 					StopMoveTweens();
 					isMoved = true;

@@ -64,7 +64,7 @@ namespace Telretor.Application.Screens
         {
             gemsToExchange = SettingsManager.application.minimumGemsQuantityForExchange; 
             int minValue = SettingsManager.application.minimumAmountOfCoinsPerPurchase;
-            int steps = Math.Random(SettingsManager.application.minStep, SettingsManager.application.maxStep);
+            int steps = Telretor.Math.Random(SettingsManager.application.minStep, SettingsManager.application.maxStep);
             resultCoins = minValue + steps * SettingsManager.application.coinsPerStep;
 
             gemsText.SetText(FormatManager.FormatNumberForButtons(gemsToExchange));
@@ -87,13 +87,13 @@ namespace Telretor.Application.Screens
 
         public void OnAdButtonClicked()
         {
-            Ad.Show(Ad.Type.SecondChance, result =>
+            Ad.Show(Ad.Type.Incentivized, result =>
             {
-                if (result == Ad.Result.Completed)
+                if (result == Ad.Result.Succeed)
                 {
                     MakePurchase(false);
                 }
-                else if (result == Ad.Result.Canceled)
+                else if (result == Ad.Result.Failed)
                 {
                     adButton.Shake();
                 }

@@ -1,0 +1,56 @@
+using Telretor.Application.Entities;
+using UnityEngine;
+
+namespace Telretor.Application.Managers
+{
+	public static class ControlManager
+	{
+		#region Properties
+
+		public static bool action;
+
+		#endregion
+
+		#region Methods
+
+		public static void Initialize()
+		{
+			Subscribe();
+		}
+
+		#region Subscribe
+
+		static void Subscribe()
+		{
+			Events.PointerDown += OnPointerDown;
+			Events.PointerUp += OnPointerUp;
+			Events.LockControlRequest += OnLockControlRequest;
+			Events.UnlockControlRequest += OnUnlockControlRequest;
+		}
+
+		#endregion
+
+		static void OnPointerDown()
+		{
+			action = true;
+		}
+
+		static void OnPointerUp()
+		{
+			action = false;
+		}
+
+		//- The Control stops taking touches while locked; the first lock comes before it exists
+		static void OnLockControlRequest()
+		{
+			Object.FindObjectOfType<Control>()?.SetInteractions(false);
+		}
+
+		static void OnUnlockControlRequest()
+		{
+			Object.FindObjectOfType<Control>()?.SetInteractions(true);
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,64 @@
+using Telretor.Managers;
+
+namespace Telretor.Application.Managers
+{
+	public static class GiftManager
+	{
+		#region Properties
+
+		//- A gift box waits on the finish of every third level
+		const int levelsPerGift = 3;
+
+		static bool collected;
+
+		static int giftIndex => CounterManager.values.level / levelsPerGift;
+
+		#endregion
+
+		#region Methods
+
+		public static void Initialize()
+		{
+			Subscribe();
+		}
+
+		#region Subscribe
+
+		static void Subscribe()
+		{
+			Events.Reset += OnReset;
+			Events.PlayerGiftBoxCollected += OnPlayerGiftBoxCollected;
+			Events.GiftState += OnGiftState;
+		}
+
+		#endregion
+
+		static void OnReset()
+		{
+			collected = false;
+		}
+
+		static void OnPlayerGiftBoxCollected()
+		{
+			collected = true;
+		}
+
+		static void OnGiftState()
+		{
+			StorageManager.SetInt("gift.received", giftIndex);
+			StorageManager.Save();
+		}
+
+		public static bool IsGiftBoxCollected()
+		{
+			return collected;
+		}
+
+		public static bool IsGiftReceived()
+		{
+			return StorageManager.GetInt("gift.received", 0) == giftIndex;
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,6 @@
+namespace Telretor.Audio.Entities
+{
+    public class SoundSpatial : Sound
+    {
+    }
+}

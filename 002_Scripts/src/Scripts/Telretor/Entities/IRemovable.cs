@@ -1,0 +1,6 @@
+namespace Telretor.Entities
+{
+    public interface IRemovable
+    {
+    }
+}

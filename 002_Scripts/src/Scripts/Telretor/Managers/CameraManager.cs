@@ -1,0 +1,7 @@
+namespace Telretor.Managers
+{
+    public static class CameraManager
+    {
+        public static Entities.Camera camera;
+    }
+}

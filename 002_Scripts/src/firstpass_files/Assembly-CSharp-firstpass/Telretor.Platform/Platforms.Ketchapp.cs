@@ -1,0 +1,24 @@
+namespace Telretor.Platform
+{
+    // The Ketchapp privacy SDK is not rebuilt: the Development asset answers.
+    public static class Ketchapp
+    {
+        public static bool IsPrivacySettingsAvailable()
+        {
+            return Settings.development.permissionsAvailable;
+        }
+
+        public static bool IsPrivacySettingsAccepted()
+        {
+            return Settings.development.permissionsAccepted;
+        }
+
+        public static void ShowPrivacySettings()
+        {
+            if (IsPrivacySettingsAvailable() == false) return;
+
+            if (IsPrivacySettingsAccepted()) Events.OnPrivacyAccepted();
+            else Events.OnPrivacyRejected();
+        }
+    }
+}

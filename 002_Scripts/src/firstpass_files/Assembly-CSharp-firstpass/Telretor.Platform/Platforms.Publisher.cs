@@ -1,0 +1,7 @@
+namespace Telretor
+{
+    public static class Publisher
+    {
+        public enum Type { Telretor, Ketchapp }
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace Telretor.Platform
+{
+    // Game services are not rebuilt: the Development asset answers.
+    public static class Services
+    {
+        public enum Result { None, Succeed, Failed }
+
+        public static void ShowLeaderboards()
+        {
+            Debug.Log("ShowLeaderboards " + Settings.development.services);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Telretor.Platform
+{
+    public static class Share
+    {
+        public enum Result { None, Succeed, Failed }
+    }
+}
