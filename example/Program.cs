@@ -2,8 +2,12 @@
 // at 60 a second (as fast as possible) and feeds the game the lines of a script:
 //   wait <seconds> | down [x y] | move <x y> | up | tap | press <Screen>.<Method> [arg]
 //   pause | resume | state | prefs        (# starts a comment)
+//   click <Button class> [index]            a touch on a button that is shown (down, up, click)
+//   trigger <class> <other class>           the engine's OnTriggerEnter on <class> with the collider of <other class>
+//   ground                                  lays the track's ground (scene art): a box on layer Ground
 // usage: Example [script] [--data folder]   (no script: standard input if redirected, else the default scenario)
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -15,7 +19,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 const float frame = 1f / 60f;
-string[] defaultScenario = { "wait 3", "state", "tap", "wait 1", "down", "move 700 900", "wait 2", "up", "wait 3", "state" };
+CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+string[] defaultScenario = { "wait 2", "tap", "wait 1", "down", "move 700 960", "wait 3", "up", "wait 1", "state" };
 
 string path = null;
 for (int i = 0; i < args.Length; i++)
@@ -53,6 +58,9 @@ foreach (string raw in script)
         case "resume": Engine.ApplicationPause(false); break;
         case "state": Console.WriteLine($"state: {StatesManager.currentState}"); break;
         case "prefs": Prefs(); break;
+        case "click": Click(words); break;
+        case "trigger": Trigger(words[1], words[2]); break;
+        case "ground": Ground(); break;
         default: Console.WriteLine($"unknown: {raw.Trim()}"); break;
     }
     Engine.Tick(frame);
@@ -95,6 +103,42 @@ static void Press(string[] words)
     MethodInfo method = screen.GetType().GetMethod(name[1], BindingFlags.Public | BindingFlags.Instance);
     object[] parameters = method.GetParameters().Select((p, i) => Convert.ChangeType(words[2 + i], p.ParameterType)).ToArray();
     Send(() => method.Invoke(screen, parameters));
+}
+
+static Component Find(string name, int index = 0) =>
+    UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(c => c.GetType().Name == name).ElementAtOrDefault(index);
+
+static void Click(string[] words)
+{
+    Component button = Find(words[1], words.Length > 2 ? int.Parse(words[2]) : 0);
+    if (button == null)
+    {
+        Console.WriteLine($"click: {words[1]} is not shown");
+        return;
+    }
+    Send(() => ((IPointerDownHandler)button).OnPointerDown(Data()));
+    Send(() => ((IPointerUpHandler)button).OnPointerUp(Data()));
+    Send(() => ((IPointerClickHandler)button).OnPointerClick(Data()));
+}
+
+static void Trigger(string name, string other)
+{
+    Component target = Find(name), collider = Find(other);
+    if (target == null || collider == null)
+    {
+        Console.WriteLine($"trigger: {name} or {other} is not there");
+        return;
+    }
+    MethodInfo method = target.GetType().GetMethod("OnTriggerEnter", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+    Send(() => method.Invoke(target, new object[] { collider.GetComponent<Collider>() }));
+}
+
+static void Ground()
+{
+    GameObject ground = new GameObject("Ground") { layer = LayerMask.NameToLayer("Ground") };
+    BoxCollider box = ground.AddComponent<BoxCollider>();
+    box.center = new Vector3(0, -0.5f, 0);
+    box.size = new Vector3(100, 1, 100000);
 }
 
 static void Prefs()

@@ -36,7 +36,12 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            return Engine.components.OfType<T>().FirstOrDefault(c => !(c as Component).destroyed && (c as Component).gameObject.activeInHierarchy);
+            return FindObjectsOfType<T>().FirstOrDefault();
+        }
+
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return Engine.components.OfType<T>().Where(c => !(c as Component).destroyed && (c as Component).gameObject.activeInHierarchy).ToArray();
         }
 
         internal Object Clone() => (Object)MemberwiseClone();
@@ -148,7 +153,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 
         public bool CompareTag(string t) => gameObject.CompareTag(t);
         public T GetComponent<T>() => gameObject.GetComponent<T>();

@@ -31,9 +31,7 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity { get; set; }
         public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
 
         public void AddForce(Vector3 force, ForceMode mode) { }
         public void AddExplosionForce(float force, Vector3 position, float radius) { }

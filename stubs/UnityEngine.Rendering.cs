@@ -190,7 +190,11 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool isPlaying { get; private set; }
 
-        public void Play() => isPlaying = true;
+        public void Play()
+        {
+            isPlaying = true;
+            if (!string.IsNullOrEmpty(clip?.name)) Debug.Log("AudioSource.Play " + clip.name);
+        }
         public void Stop() => isPlaying = false;
     }
 }

@@ -47,7 +47,7 @@ namespace UnityEngine
             else if (typeof(ScriptableObject).IsAssignableFrom(named) && named != typeof(ScriptableObject) && text != null)
             {
                 asset = ScriptableObject.CreateInstance(named);
-                Prefabs.Fill(asset, null, 0);
+                Prefabs.Fill(asset, null, named, 0);
                 JsonUtility.FromJsonOverwrite(text, asset);
             }
             else if (text != null && type.IsAssignableFrom(typeof(TextAsset)))
@@ -93,14 +93,14 @@ namespace UnityEngine
             Type root = source.prefabRoot ?? (original is Component ? original.GetType() : source.components.OfType<MonoBehaviour>().FirstOrDefault()?.GetType());
             GameObject go = new GameObject(source.name + "(Clone)") { template = true, layer = source.layer, tag = source.tag };
             Component c = root == null ? null : go.AddComponent(root);
-            if (c != null) Fill(c, go.transform, 0);
+            if (c != null) Fill(c, go.transform, root, 0);
             go.template = false;
             if (!source.activeSelf) go.SetActive(false);
             Engine.Refresh(go);
             return original is GameObject ? go : c;
         }
 
-        internal static void Fill(object target, Transform at, int depth)
+        internal static void Fill(object target, Transform at, Type owner, int depth)
         {
             if (depth > 16) return;
             foreach (FieldInfo f in Fields(target.GetType()))
@@ -111,7 +111,7 @@ namespace UnityEngine
                 {
                     if (Serializable(ft))
                     {
-                        Fill(value, at, depth + 1);
+                        Fill(value, at, owner, depth + 1);
                         if (ft.IsValueType) f.SetValue(target, value);
                     }
                     continue;
@@ -119,11 +119,11 @@ namespace UnityEngine
                 Type element = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
                 if (element != null)
                 {
-                    bool many = at != null && typeof(Component).IsAssignableFrom(element) && FindUp(at, element) == null;
+                    bool many = at != null && typeof(Component).IsAssignableFrom(element) && element != owner;
                     IList items = ft.IsArray ? Array.CreateInstance(element, many ? 8 : 0) : (IList)Activator.CreateInstance(ft);
                     for (int i = 0; many && i < 8; i++)
                     {
-                        object item = Child(at, element, f.Name + i, target.GetType(), depth);
+                        object item = Child(at, element, f.Name + i, owner, depth);
                         if (ft.IsArray) items[i] = item; else items.Add(item);
                     }
                     f.SetValue(target, items);
@@ -131,12 +131,12 @@ namespace UnityEngine
                 else if (ft == typeof(string)) f.SetValue(target, "");
                 else if (at != null && ft == typeof(GameObject)) f.SetValue(target, Child(at, typeof(Transform), f.Name, null, depth).gameObject);
                 else if (at != null && typeof(Transform).IsAssignableFrom(ft)) f.SetValue(target, Child(at, typeof(Transform), f.Name, null, depth));
-                else if (at != null && typeof(Component).IsAssignableFrom(ft)) f.SetValue(target, FindUp(at, ft) ?? Child(at, ft, f.Name, target.GetType(), depth));
+                else if (at != null && typeof(Component).IsAssignableFrom(ft)) f.SetValue(target, (ft.IsAssignableFrom(owner) ? null : FindUp(at, ft)) ?? Child(at, ft, f.Name, owner, depth));
                 else if (IsAsset(ft)) f.SetValue(target, Blank(ft));
                 else if (Serializable(ft) && (ft.IsValueType || ft.GetConstructor(Type.EmptyTypes) != null))
                 {
                     object blank = Activator.CreateInstance(ft);
-                    Fill(blank, at, depth + 1);
+                    Fill(blank, at, owner, depth + 1);
                     f.SetValue(target, blank);
                 }
             }
@@ -156,7 +156,7 @@ namespace UnityEngine
             child.transform.SetParent(at, false);
             if (concrete == typeof(Transform) || concrete == typeof(RectTransform)) return child.transform;
             Component c = child.AddComponent(concrete);
-            Fill(c, child.transform, depth + 1);
+            Fill(c, child.transform, concrete, depth + 1);
             return c;
         }
 
@@ -190,9 +190,7 @@ namespace UnityEngine
     {
         public static T FromJson<T>(string json) => (T)Read(JsonNode.Parse(json), typeof(T), null);
 
-        public static void FromJsonOverwrite(string json, object target) => ReadInto(JsonNode.Parse(json).AsObject(), target);
-
-        public static string ToJson(object obj) => Write(obj).ToJsonString();
+        internal static void FromJsonOverwrite(string json, object target) => ReadInto(JsonNode.Parse(json).AsObject(), target);
 
         static void ReadInto(JsonObject json, object target)
         {
@@ -204,15 +202,20 @@ namespace UnityEngine
 
         static IEnumerable<FieldInfo> Fields(Type type) => type.Assembly == typeof(Object).Assembly
             ? type.GetFields(BindingFlags.Instance | BindingFlags.Public)
-            : Prefabs.Fields(type).Where(f => !typeof(Object).IsAssignableFrom(f.FieldType));
+            : Prefabs.Fields(type).Where(f => !typeof(Object).IsAssignableFrom(f.FieldType) || Prefabs.IsAsset(f.FieldType));
 
         static object Read(JsonNode node, Type t, object existing)
         {
             if (node == null) return existing;
             if (t == typeof(string)) return node.GetValue<string>();
-            if (t.IsEnum) return node.GetValue<JsonElement>().ValueKind == JsonValueKind.String ? Enum.Parse(t, node.GetValue<string>()) : Enum.ToObject(t, node.GetValue<long>());
+            if (t.IsEnum) return Enum.ToObject(t, node.GetValue<long>());
             if (t.IsPrimitive) return node.GetValue<JsonElement>().Deserialize(t);
-            if (typeof(Object).IsAssignableFrom(t)) return existing;
+            if (typeof(Object).IsAssignableFrom(t))
+            {
+                // An asset reference is written as the asset's name: a blank asset of that name.
+                if (node is JsonValue && Prefabs.IsAsset(t)) ((Object)(existing ??= Prefabs.Blank(t))).name = node.GetValue<string>();
+                return existing;
+            }
             if (t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
                 Type element = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
@@ -224,21 +227,6 @@ namespace UnityEngine
             object target = existing ?? (typeof(ScriptableObject).IsAssignableFrom(t) ? ScriptableObject.CreateInstance(t) : Activator.CreateInstance(t));
             ReadInto(node.AsObject(), target);
             return target;
-        }
-
-        static JsonNode Write(object value)
-        {
-            switch (value)
-            {
-                case null: return null;
-                case string s: return JsonValue.Create(s);
-                case Enum e: return JsonValue.Create(Convert.ToInt64(e));
-                case IList list: return new JsonArray(list.Cast<object>().Select(Write).ToArray());
-            }
-            if (value.GetType().IsPrimitive) return JsonSerializer.SerializeToNode(value);
-            JsonObject json = new JsonObject();
-            foreach (FieldInfo f in Fields(value.GetType())) json[f.Name] = Write(f.GetValue(value));
-            return json;
         }
     }
 }

@@ -32,7 +32,14 @@ namespace UnityEngine
             foreach (MonoBehaviour b in behaviours.Where(b => b.started && b.isActiveAndEnabled)) Send(b, "Update");
             foreach (MonoBehaviour b in behaviours.Where(b => b.started && b.isActiveAndEnabled)) Send(b, "LateUpdate");
 
-            DG.Tweening.DOTween.ManualUpdate(Time.deltaTime, Time.unscaledDeltaTime);
+            try
+            {
+                DG.Tweening.DOTween.ManualUpdate(Time.deltaTime, Time.unscaledDeltaTime);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
 
         public static void ApplicationPause(bool paused)
@@ -139,7 +146,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
         public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
     }
@@ -205,31 +211,16 @@ namespace UnityEngine
                 foreach (KeyValuePair<string, JsonNode> p in JsonNode.Parse(File.ReadAllText(FilePath)).AsObject())
                 {
                     JsonElement e = p.Value.GetValue<JsonElement>();
-                    values[p.Key] = e.ValueKind == JsonValueKind.String ? e.GetString() : e.TryGetInt32(out int i) ? (object)i : e.GetSingle();
+                    values[p.Key] = e.TryGetInt32(out int i) ? (object)i : e.GetSingle();
                 }
                 return values;
             }
         }
 
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out object v) && !(v is string) ? Convert.ToSingle(v) : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+        public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out object v) ? Convert.ToSingle(v) : defaultValue;
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetString(string key, string value) => Set(key, value);
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
 
         static void Set(string key, object value)
         {

@@ -133,6 +133,11 @@ namespace Telretor.Application
 			{
 				Telretor.Events.OnApplicationLoaded();
 				Telretor.Events.OnApplicationStarted();
+
+				if (Music.state == Music.State.Enabled)
+				{
+					Telretor.Events.OnMusicEnabled();
+				}
 			}
 		}
 

@@ -1,6 +1,6 @@
-// SoundManager.cs imports this namespace; none of its names is used yet.
 namespace Telretor.Application.Components
 {
+	// SoundManager.cs imports this namespace; nothing in it is used.
 	internal static class Placeholder
 	{
 	}

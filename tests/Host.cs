@@ -1,0 +1,47 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text.Json.Nodes;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    // Runs the host program (example/) on a script in a process of its own, with a PlayerPrefs folder of its own.
+    public sealed class Host : IDisposable
+    {
+        public readonly string data = Path.Combine(Path.GetTempPath(), "telretor-" + Guid.NewGuid().ToString("N"));
+
+        public string Run(params string[] script)
+        {
+            string file = Path.Combine(data, "script.txt");
+            Directory.CreateDirectory(data);
+            File.WriteAllLines(file, script);
+            var info = new ProcessStartInfo("dotnet", $"Example.dll \"{file}\" --data \"{data}\"")
+            {
+                WorkingDirectory = AppContext.BaseDirectory,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            using Process process = Process.Start(info);
+            var error = process.StandardError.ReadToEndAsync();
+            string output = process.StandardOutput.ReadToEnd();
+            process.WaitForExit();
+            return output + error.Result;
+        }
+
+        public JsonObject Prefs()
+        {
+            string file = Path.Combine(data, "PlayerPrefs.json");
+            return File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file)).AsObject() : new JsonObject();
+        }
+
+        public int Pref(string key) => Prefs()[key]?.GetValue<int>() ?? 0;
+
+        public void Dispose()
+        {
+            if (Directory.Exists(data)) Directory.Delete(data, true);
+        }
+    }
+}
