@@ -4,7 +4,15 @@
 //   pause | resume | state | prefs        (# starts a comment)
 //   click <Button class> [index]            a touch on a button that is shown (down, up, click)
 //   trigger <class> <other class>           the engine's OnTriggerEnter on <class> with the collider of <other class>
-//   ground                                  lays the track's ground (scene art): a box on layer Ground
+//   ground                                  the scene holds the track's ground (scene art), from the start wherever
+//                                           the line stands: a box on layer Ground
+//   box <layer> <z> <length> <height>       scene art on the track (ramp step, Trampoline, BoostPlatform): a box
+//                                           across the track from z over length, from the ground up to height;
+//                                           on layer Box it is the game's Box (a crate of a box preset)
+//   art <Screen>[.field] <class>            prefab art that no field names: a blank <class> put under <Screen> (or its field)
+//   scroll <class> <value>                  a drag of the shown <class>'s Scrollbar to value (its onValueChanged: OnScrollbarValueChanged)
+//   print <class> <member>[.<member>...]    the value of a field, property or parameterless method of the first shown <class>
+//                                           (else of the static class <class>), e.g. print Time timeScale
 // usage: Example [script] [--data folder]   (no script: standard input if redirected, else the default scenario)
 using System;
 using System.Globalization;
@@ -35,6 +43,7 @@ Telretor.Application.Events.StateChanged += () => Console.WriteLine($"state: {St
 Telretor.Events.ScreenFinishShowing += screen => Console.WriteLine($"show: {screen.GetType().Name}");
 Telretor.Events.ScreenFinishHidding += screen => Console.WriteLine($"hide: {screen.GetType().Name}");
 
+if (script.Any(line => line.Split('#')[0].Trim() == "ground")) Ground();
 new GameObject("Main").AddComponent<Telretor.Application.Main>();
 Input.mousePosition = new Vector3(540, 960, 0);
 
@@ -60,7 +69,11 @@ foreach (string raw in script)
         case "prefs": Prefs(); break;
         case "click": Click(words); break;
         case "trigger": Trigger(words[1], words[2]); break;
-        case "ground": Ground(); break;
+        case "ground": break;
+        case "box": Box(words[1], float.Parse(words[2]), float.Parse(words[3]), float.Parse(words[4])); break;
+        case "art": Art(words[1], words[2]); break;
+        case "scroll": Scroll(words[1], float.Parse(words[2])); break;
+        case "print": Print(words[1], words[2]); break;
         default: Console.WriteLine($"unknown: {raw.Trim()}"); break;
     }
     Engine.Tick(frame);
@@ -133,12 +146,55 @@ static void Trigger(string name, string other)
     Send(() => method.Invoke(target, new object[] { collider.GetComponent<Collider>() }));
 }
 
-static void Ground()
+static void Ground() => Box("Ground", -50000, 100000, 0, 1);
+
+static void Box(string layer, float z, float length, float height, float depth = 0)
 {
-    GameObject ground = new GameObject("Ground") { layer = LayerMask.NameToLayer("Ground") };
-    BoxCollider box = ground.AddComponent<BoxCollider>();
-    box.center = new Vector3(0, -0.5f, 0);
-    box.size = new Vector3(100, 1, 100000);
+    GameObject art = new GameObject(layer) { layer = LayerMask.NameToLayer(layer) };
+    BoxCollider box = art.AddComponent<BoxCollider>();
+    if (layer == "Box") art.AddComponent<Box>();
+    box.center = new Vector3(0, (height - depth) / 2, z + length / 2);
+    box.size = new Vector3(100, height + depth, length);
+}
+
+static void Art(string at, string name)
+{
+    string[] path = at.Split('.');
+    Component parent = CanvasManager.canvas.GetComponentsInChildren<Presentation>(true).First(s => s.GetType().Name == path[0]);
+    if (path.Length > 1) parent = (Component)parent.GetType().GetField(path[1]).GetValue(parent);
+    UnityEngine.Object.Instantiate(Resources.Load<Component>(name)).transform.SetParent(parent.transform, false);
+}
+
+static void Scroll(string name, float value)
+{
+    Component target = Find(name);
+    if (target == null)
+    {
+        Console.WriteLine($"scroll: {name} is not shown");
+        return;
+    }
+    target.GetComponentInChildren<UnityEngine.UI.Scrollbar>().value = value;
+    Send(() => target.GetType().GetMethod("OnScrollbarValueChanged").Invoke(target, new object[] { value }));
+}
+
+static void Print(string name, string path)
+{
+    object value = Find(name);
+    Type type = value?.GetType() ?? new[] { typeof(Engine).Assembly, typeof(Player).Assembly }.SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == name && t.IsAbstract && t.IsSealed);
+    if (type == null)
+    {
+        Console.WriteLine($"print: {name} is not there");
+        return;
+    }
+    foreach (string member in path.Split('.'))
+    {
+        MemberInfo info = null;
+        for (; info == null && type != null; type = type.BaseType)
+            info = type.GetMember(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly).FirstOrDefault();
+        value = info is FieldInfo field ? field.GetValue(value) : info is PropertyInfo property ? property.GetValue(value) : ((MethodInfo)info).Invoke(value, null);
+        type = value?.GetType();
+    }
+    Console.WriteLine($"{name}.{path}: {value}");
 }
 
 static void Prefs()

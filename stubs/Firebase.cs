@@ -50,14 +50,26 @@ namespace Firebase.RemoteConfig
         public double DoubleValue { get; }
     }
 
+    // A failed fetch whose continuations run at once on the caller's thread, so none races the frame loop.
+    public sealed class FetchTask : Task
+    {
+        internal FetchTask() : base(() => throw new InvalidOperationException("no server")) { RunSynchronously(); }
+
+        public new Task ContinueWith(Action<Task> continuation)
+        {
+            continuation(this);
+            return CompletedTask;
+        }
+    }
+
     public static class FirebaseRemoteConfig
     {
         public static ConfigValue GetValue(string key) => throw new InvalidOperationException("Firebase Remote Config has no value for " + key);
 
-        public static Task FetchAsync(TimeSpan cacheExpiration)
+        public static FetchTask FetchAsync(TimeSpan cacheExpiration)
         {
             Debug.Log("Firebase.RemoteConfig.FetchAsync failed: no server");
-            return Task.FromException(new InvalidOperationException("no server"));
+            return new FetchTask();
         }
 
         public static bool ActivateFetched() => false;

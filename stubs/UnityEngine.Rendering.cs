@@ -195,6 +195,10 @@ namespace UnityEngine
             isPlaying = true;
             if (!string.IsNullOrEmpty(clip?.name)) Debug.Log("AudioSource.Play " + clip.name);
         }
-        public void Stop() => isPlaying = false;
+        public void Stop()
+        {
+            if (isPlaying && !string.IsNullOrEmpty(clip?.name)) Debug.Log("AudioSource.Stop " + clip.name);
+            isPlaying = false;
+        }
     }
 }

@@ -16,15 +16,14 @@ namespace Tests
             Assert.DoesNotContain("Exception", output);
         }
 
-        [Fact(Skip = "until missions at start are mended")]
-        public void LaterRunShowsTheMenu()
+        [Fact]
+        public void LaterRunAfterTheTutorialSkipsIt()
         {
             using var host = new Host();
-            host.Run("wait 1");
-            var prefs = host.Prefs();
-            prefs["levels.tutorial"] = 0;
-            System.IO.File.WriteAllText(System.IO.Path.Combine(host.data, "PlayerPrefs.json"), prefs.ToJsonString());
+            host.Run("ground", "wait 3", "down", "wait 90", "up", "wait 5");
+            Assert.Equal(0, host.Prefs()["levels.tutorial"].GetValue<int>());
             string output = host.Run("wait 3", "state");
+            Assert.DoesNotContain("state: MenuTutorial", output);
             Assert.Contains("state: Menu\n", output);
             Assert.DoesNotContain("Exception", output);
         }

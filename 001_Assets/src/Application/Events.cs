@@ -243,6 +243,14 @@ namespace Telretor.Application
 		public static event Action GiftCurrencyHideRequest;
 		public static event Action WhiteSplashRequest;
 
+		public static void OnGiftBoxFirstFall() { GiftBoxFirstFall?.Invoke(); }
+		public static void OnGiftBoxJump() { GiftBoxJump?.Invoke(); }
+		public static void OnGiftBoxLand() { GiftBoxLand?.Invoke(); }
+		public static void OnGiftBoxOpenStart() { GiftBoxOpenStart?.Invoke(); }
+		public static void OnGiftBoxOpenFinish() { GiftBoxOpenFinish?.Invoke(); }
+		public static void OnGiftCurrencyShowRequest() { GiftCurrencyShowRequest?.Invoke(); }
+		public static void OnGiftCurrencyHideRequest() { GiftCurrencyHideRequest?.Invoke(); }
+		public static void OnWhiteSplashRequest() { WhiteSplashRequest?.Invoke(); }
 
 		#endregion
 
@@ -265,6 +273,7 @@ namespace Telretor.Application
 		public static event Action SettingsSensitivityChanged;
 
 		public static void OnFinishNextButtonClicked() { FinishNextButtonClicked?.Invoke(); }
+		public static void OnFinishRestartButtonClicked() { FinishRestartButtonClicked?.Invoke(); }
 		public static void OnPauseRestartButtonClicked() { PauseRestartButtonClicked?.Invoke(); }
 		public static void OnHideSetting() { HideSetting?.Invoke(); }
 		public static void OnRateUsPopupShowRequest() { RateUsPopupShowRequest?.Invoke(); }

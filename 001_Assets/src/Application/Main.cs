@@ -103,6 +103,8 @@ namespace Telretor.Application
 			CreateScreen<Screens.Tutorial>();
 			CreateScreen<Screens.TutorialHint>();
 			CreateScreen<Screens.Complete>();
+			CreateScreen<Screens.Lose>();
+			CreateScreen<Screens.Gift>();
 			CreateScreen<Screens.Missions>();
 			CreateScreen<Screens.Store>();
 			CreateScreen<Screens.Upgrades>();

@@ -28,7 +28,7 @@ namespace Telretor.Application.Managers
 		{
 			Events.Reset += OnReset;
 			Events.PlayerGiftBoxCollected += OnPlayerGiftBoxCollected;
-			Events.GiftState += OnGiftState;
+			Events.GiftBoxOpenFinish += OnGiftBoxOpenFinish;
 		}
 
 		#endregion
@@ -43,7 +43,8 @@ namespace Telretor.Application.Managers
 			collected = true;
 		}
 
-		static void OnGiftState()
+		//- The gift counts as received once its box is opened and its reward given
+		static void OnGiftBoxOpenFinish()
 		{
 			StorageManager.SetInt("gift.received", giftIndex);
 			StorageManager.Save();

@@ -116,6 +116,10 @@ namespace Telretor.Application.Managers
 
 		static void AddProgress(Mission.Type type)
 		{
+			//- The tutorial race is no level of the missions, as StatesManager's Finish has it
+			if (LevelsManager.isTutorial)
+				return;
+
 			foreach (Mission mission in missions)
 			{
 				if (mission.type == type)
@@ -128,9 +132,10 @@ namespace Telretor.Application.Managers
 			return missions;
 		}
 
+		//- A mission in progress: started and not completed yet
 		public static bool IsAnyMissionActive()
 		{
-			return missions.Exists(mission => !mission.completed);
+			return missions.Exists(mission => mission.currentValue > 0 && !mission.completed);
 		}
 
 		public static bool IsAnyMissionWaitingForReward()

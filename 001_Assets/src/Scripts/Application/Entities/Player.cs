@@ -166,7 +166,7 @@ public class Player : Character, IPoolable
 
 	protected override void OnDestroy()
 	{
-		base.Destroy();
+		base.OnDestroy();
 
 		characterCollider.Destroy();
 	}

@@ -100,6 +100,7 @@ namespace Telretor.Application.Screens
 
             switch (StatesManager.previousState)
             {
+                case StatesManager.State.None:
                 case StatesManager.State.Menu:
                 case StatesManager.State.MenuTutorial:
                     Hide(() =>
@@ -117,7 +118,7 @@ namespace Telretor.Application.Screens
         }
         public void OnNewMissionsButtonClicked()
         {
-            Ad.Show(Ad.Type.Interstitial, (Ad.Result result) =>
+            Ad.Show(Ad.Type.Video, (Ad.Result result) =>
             {
                 if (result == Ad.Result.Succeed)
                 {

@@ -141,6 +141,7 @@ namespace Telretor
         {
             ScreenShowed?.Invoke(name);
             OnAnalyticsScreenChangedRequest(name);
+            OnAnalyticsRequest(new Event { name = "Screen Showed", description = name });
         }
 
         public static void OnScreenHidden(string name) { ScreenHidden?.Invoke(name); }

@@ -1,6 +1,8 @@
+using System.Runtime.CompilerServices;
+
 namespace Telretor.Platform
 {
-    // The IronSource SDK is not rebuilt: fill and results come from the Development asset.
+    // The IronSource SDK is not rebuilt: fill and results come from the Development asset; requests are printed.
     public class Ironsource : Provider
     {
         private int promotion;
@@ -12,8 +14,18 @@ namespace Telretor.Platform
         public override bool IsIncentivizedAvailable() { return Settings.development.incentivizedAvailable; }
         public override bool IsVideoAvailable() { return Settings.development.videoAvailable; }
 
+        public override void FetchPromotion() { Log(); }
+        public override void FetchSquare() { Log(); }
+        public override void FetchBanner() { Log(); }
+        public override void FetchInterstitial() { Log(); }
+        public override void FetchIncentivized() { Log(); }
+        public override void FetchVideo() { Log(); }
+        public override void ShowSquare(double x, double y) { Log(); }
+        public override void ShowBanner() { Log(); }
+
         public override void ShowPromotion()
         {
+            Log();
             Events.OnPromotionShowed(true);
 
             switch (Next(Settings.development.promotion, ref promotion))
@@ -27,11 +39,13 @@ namespace Telretor.Platform
 
         public override void ShowInterstitial()
         {
+            Log();
             Show(Ad.Type.Interstitial, Next(Settings.development.interstitial, ref interstitial));
         }
 
         public override void ShowIncentivized()
         {
+            Log();
             Show(Ad.Type.Incentivized, Next(Settings.development.incentivized, ref incentivized));
         }
 
@@ -46,6 +60,11 @@ namespace Telretor.Platform
             }
 
             Events.OnAdHidden(type);
+        }
+
+        private static void Log([CallerMemberName] string request = null)
+        {
+            UnityEngine.Debug.Log("Ironsource." + request);
         }
 
         private static Ad.Result Next(Ad.Result[] results, ref int index)

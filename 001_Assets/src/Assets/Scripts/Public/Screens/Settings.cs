@@ -121,12 +121,12 @@ namespace Telretor.Application.Screens {
                 noAdButton.Activate();
                 restoreButton.SetWidth(220f);
                 restoreButton.SetPositionX(-115f);
-                restoreButton.GetComponentInChildren<ShadowText>().SetFontSize(40);
+                restoreButton.GetComponentInChildren<ShadowText>()?.SetFontSize(40);
             } else {
                 noAdButton.Deactivate();
                 restoreButton.SetWidth(450f);
                 restoreButton.SetPositionX(0f);
-                restoreButton.GetComponentInChildren<ShadowText>().SetFontSize(50);
+                restoreButton.GetComponentInChildren<ShadowText>()?.SetFontSize(50);
             }
         }
 

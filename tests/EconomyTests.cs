@@ -1,0 +1,184 @@
+using System;
+using System.IO;
+using System.Text.Json.Nodes;
+using Telretor.Application;
+using Telretor.Application.Entities;
+using Telretor.Application.Managers;
+using Telretor.Managers;
+using Xunit;
+using Cell = Telretor.Application.Managers.ItemsManager.BikeCell;
+
+namespace Tests
+{
+    // Issue 7, items 4-7: missions, store, upgrades and exchange.
+    public class EconomyTests
+    {
+        static void Write(Host host, JsonObject prefs) =>
+            File.WriteAllText(Path.Combine(host.data, "PlayerPrefs.json"), prefs.ToJsonString());
+
+        static Host Later(params (string key, int value)[] values)
+        {
+            var host = new Host();
+            host.Run("wait 1");
+            var prefs = host.Prefs();
+            prefs["levels.tutorial"] = 0;
+            foreach (var (key, value) in values) prefs[key] = value;
+            Write(host, prefs);
+            return host;
+        }
+
+        [Fact]
+        public void MissionsAtStartPayACompletedOnceAndOkLeadsToTheMenu()
+        {
+            using var host = Later(("missions.0.index", 3), ("missions.0.currentValue", 5), ("missions.0.completed", 1),
+                ("missions.1.index", 0), ("missions.1.currentValue", 1), ("missions.2.index", 11));
+            string output = host.Run("wait 3", "press Missions.OnNewMissionsButtonClicked", "wait 16",
+                "press Missions.OnNextButtonClicked", "wait 1", "state");
+            Assert.Contains("state: Missions\n", output);
+            Assert.Contains("AudioSource.Play DeniedPurchase", output);
+            Assert.EndsWith("state: Menu\n", output);
+            Assert.Equal(5, host.Pref("counter.gems"));
+            Assert.Equal(1, host.Pref("missions.0.rewardReceived"));
+
+            host.Run("wait 3", "press Missions.OnNextButtonClicked", "wait 1");
+            Assert.Equal(5, host.Pref("counter.gems"));
+        }
+
+        [Fact]
+        public void ExpiredMissionsAreRenewed()
+        {
+            using var host = Later(("missions.time", 1), ("missions.0.currentValue", 1));
+            host.Run("wait 3");
+            Assert.True(host.Pref("missions.time") > 1);
+            Assert.Equal(0, host.Pref("missions.0.currentValue"));
+        }
+
+        [Fact]
+        public void UpgradesTakeTheirPriceAndOpenTheExchange()
+        {
+            using var host = Later(("counter.coins", 200), ("counter.gems", 12));
+            string output = host.Run("wait 3",
+                "press Upgrades.OnUpgradeRewardFlipButtonClicked", "wait 16",
+                "press Upgrades.OnUpgradeCoinButtonClicked", "wait 1",
+                "press Upgrades.OnUpgradeCoinButtonClicked", "wait 1",
+                "press Upgrades.OnUpgradeFlipButtonClicked", "wait 1",
+                "press Upgrades.OnUpgradeFlipButtonClicked", "wait 1", "state",
+                "press Exchange.OnBackButtonClicked", "wait 1", "state");
+            Assert.Contains("AudioSource.Play DeniedPurchase", output);
+            Assert.Equal(50, host.Pref("counter.coins"));
+            Assert.Equal(2, host.Pref("upgrade.coin"));
+            Assert.Equal(1, host.Pref("upgrade.flip"));
+            Assert.Contains("state: Exchange", output);
+            Assert.EndsWith("state: Menu\n", output);
+            Assert.Equal(12, host.Pref("counter.gems"));
+        }
+
+        [Fact]
+        public void ExchangeMovesGemsToCoins()
+        {
+            using var host = Later(("counter.coins", 0), ("counter.gems", 12), ("upgrade.coin", 1));
+            string output = host.Run("wait 3", "press Upgrades.OnUpgradeCoinButtonClicked", "wait 1",
+                "press Exchange.OnExchangeButtonClicked", "wait 2", "state");
+            Assert.Contains("show: Exchange", output);
+            Assert.EndsWith("state: Menu\n", output);
+            Assert.Equal(2, host.Pref("counter.gems"));
+            Assert.InRange(host.Pref("counter.coins"), 350, 550);
+            Assert.Equal(0, host.Pref("counter.coins") % 50);
+        }
+
+        // Rules, in-process on the managers (the store is entered only with a bike won for a filled ad).
+        static EconomyTests()
+        {
+            UnityEngine.Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "telretor-" + Guid.NewGuid().ToString("N"));
+            Telretor.Platform.Settings.Initialize();
+            SettingsManager.Initialize();
+            CounterManager.Initialize();
+            ItemsManager.Initialize();
+            MissionsManager.Initialize();
+            UpgradeManager.Initialize();
+        }
+
+        [Fact]
+        public void MissionsAdvanceWithPlayAndPayTheirReward()
+        {
+            var missions = MissionsManager.GetMissions();
+            missions.Clear();
+            var flips = new MissionsManager.Mission { type = MissionsManager.Mission.Type.Flips, reachValue = 2, reward = 5 };
+            missions.Add(flips);
+            Assert.False(MissionsManager.IsAnyMissionActive());
+
+            Events.OnPlayerFlipped();
+            Events.OnPlayerLanded(true, 0);
+            Assert.True(MissionsManager.IsAnyMissionActive());
+            Assert.False(MissionsManager.IsAnyMissionWaitingForReward());
+
+            Events.OnPlayerFlipped();
+            Events.OnPlayerFlipped();
+            Assert.Equal(2, flips.currentValue);
+            Assert.False(MissionsManager.IsAnyMissionActive());
+            Assert.True(MissionsManager.IsAnyMissionWaitingForReward());
+
+            int gems = CounterManager.values.gems;
+            flips.ReceiveReward();
+            Assert.Equal(gems + 5, CounterManager.values.gems);
+            Assert.False(MissionsManager.IsAnyMissionWaitingForReward());
+        }
+
+        [Fact]
+        public void StoreCellsGiveBikesAndChooseTheRidersBike()
+        {
+            int selected = -1;
+            Action<int> onSelected = i => selected = i;
+            Events.StoreBikeForGameSelected += onSelected;
+            var bike = ItemsManager.GetRandomBikeData();
+
+            Events.OnStoreSetBikeRequest(bike);
+            Assert.Equal(14, selected);
+            Assert.Same(bike, ItemsManager.GetCurrentPlayerBikeData());
+
+            var element = PrefabsManager.Instantiate<StoreElement>();
+            element.SetInfo(ItemsManager.GetBikeCellData(1));
+            bool denied = false;
+            Action onDenied = () => denied = true;
+            Events.DeniedGemsPurchase += onDenied;
+            CounterManager.values.gems = 24;
+            element.OnStoreElementButtonClicked();
+            Assert.True(denied);
+            Assert.Equal(Cell.State.Locked, ItemsManager.GetBikeCellData(1).state);
+
+            CounterManager.values.gems = 25;
+            element.OnStoreElementButtonClicked();
+            Assert.Equal(0, CounterManager.values.gems);
+            Assert.Equal(Cell.State.Filled, ItemsManager.GetBikeCellData(1).state);
+            Assert.Equal(ItemsManager.BikeData.Rarity.Basic, ItemsManager.GetBikeCellData(1).bikeData.rarity);
+            Assert.Equal(1, selected);
+
+            element.SetInfo(ItemsManager.GetBikeCellData(7));
+            element.Subscribe();
+            element.OnStoreElementButtonClicked();
+            element.Unsubscribe();
+            Assert.Equal(Cell.State.Filled, ItemsManager.GetBikeCellData(7).state);
+
+            Events.OnStoreCellViewSelected(0);
+            Assert.Equal(0, selected);
+            Events.StoreBikeForGameSelected -= onSelected;
+            Events.DeniedGemsPurchase -= onDenied;
+        }
+
+        [Fact]
+        public void UpgradesRaisePriceAndBoost()
+        {
+            Assert.Equal(0, UpgradeManager.GetCoinPrice());
+            Assert.Equal(10, UpgradeManager.GetCoinBoost());
+            UpgradeManager.OnCoinUpgraded();
+            UpgradeManager.OnFlipUpgraded();
+            Assert.Equal(150, UpgradeManager.GetCoinPrice());
+            Assert.Equal(20, UpgradeManager.GetCoinBoost());
+            Assert.Equal(1.05f, UpgradeManager.GetCurrentBoostFlip(), 3);
+
+            CounterManager.values.levelCoins = 10;
+            Events.OnLevelFinished();
+            Assert.Equal(11, CounterManager.values.levelCoins);
+        }
+    }
+}
