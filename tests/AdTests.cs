@@ -13,9 +13,7 @@ namespace Tests
 
         static AdTests()
         {
-            Settings.Initialize();
-            Settings.settings.provider = Provider.Type.Ironsource;
-            Ad.Initialize();
+            InProcess.Initialize();
         }
 
         public AdTests()

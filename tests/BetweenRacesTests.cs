@@ -108,13 +108,7 @@ namespace Tests
 
         static BetweenRacesRuleTests()
         {
-            UnityEngine.Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "telretor-rules-" + Guid.NewGuid().ToString("N"));
-            Telretor.Platform.Settings.Initialize();
-            SettingsManager.Initialize();
-            CounterManager.Initialize();
-            StatesManager.Initialize();
-            PauseManager.Initialize();
-            PopupsManager.Initialize();
+            InProcess.Initialize();
             Events.RateUsPopupShowRequest += () => requests++;
         }
 

@@ -89,13 +89,7 @@ namespace Tests
         // Rules, in-process on the managers (the store is entered only with a bike won for a filled ad).
         static EconomyTests()
         {
-            UnityEngine.Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "telretor-" + Guid.NewGuid().ToString("N"));
-            Telretor.Platform.Settings.Initialize();
-            SettingsManager.Initialize();
-            CounterManager.Initialize();
-            ItemsManager.Initialize();
-            MissionsManager.Initialize();
-            UpgradeManager.Initialize();
+            InProcess.Initialize();
         }
 
         [Fact]

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using Telretor.Application.Managers;
 using Telretor.Managers;
 using Xunit;
@@ -83,8 +82,7 @@ namespace Tests
 
         static FinishRuleTests()
         {
-            RuntimeHelpers.RunClassConstructor(typeof(AdTests).TypeHandle); // the ads, initialised once a process
-            GiftManager.Initialize();
+            InProcess.Initialize();
         }
 
         public FinishRuleTests()

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text.Json.Nodes;
+using Telretor.Application.Managers;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -43,5 +44,32 @@ namespace Tests
         {
             if (Directory.Exists(data)) Directory.Delete(data, true);
         }
+    }
+
+    // The managers that rule tests call directly, initialised once a process in the start's order.
+    public static class InProcess
+    {
+        static InProcess()
+        {
+            UnityEngine.Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "telretor-rules-" + Guid.NewGuid().ToString("N"));
+            Telretor.Platform.Settings.Initialize();
+            Telretor.Platform.Settings.settings.provider = Telretor.Provider.Type.Ironsource;
+            SettingsManager.Initialize();
+            Telretor.Platform.Ad.Initialize();
+            Telretor.Platform.Firebase.Initialize();
+            CounterManager.Initialize();
+            MissionsManager.Initialize();
+            GiftManager.Initialize();
+            UpgradeManager.Initialize();
+            ItemsManager.Initialize();
+            SoundManager.Initialize();
+            MusicManager.Initialize();
+            MixerManager.Initialize();
+            PauseManager.Initialize();
+            PopupsManager.Initialize();
+            StatesManager.Initialize();
+        }
+
+        public static void Initialize() { }
     }
 }

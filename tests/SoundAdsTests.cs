@@ -20,12 +20,7 @@ namespace Tests
 
         static SoundAdsTests()
         {
-            Settings.Initialize();
-            SettingsManager.Initialize();
-            SoundManager.Initialize();
-            MusicManager.Initialize();
-            MixerManager.Initialize();
-            Telretor.Platform.Firebase.Initialize();
+            InProcess.Initialize();
         }
 
         public SoundAdsTests()
