@@ -28,7 +28,7 @@ using UnityEngine.EventSystems;
 
 const float frame = 1f / 60f;
 CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-string[] defaultScenario = { "wait 2", "tap", "wait 1", "down", "move 700 960", "wait 3", "up", "wait 1", "state" };
+string[] defaultScenario = { "ground", "wait 2", "tap", "wait 1", "down", "move 700 960", "wait 3", "up", "wait 1", "state" };
 
 string path = null;
 for (int i = 0; i < args.Length; i++)

@@ -19,26 +19,19 @@ namespace DG.Tweening
         public object id;
         public object target;
         internal bool isIndependentUpdate, isRelative, active = true, playing = true, started, complete;
-        internal float delay, delayLeft, duration, position;
+        internal float duration, position;
         internal int loops = 1, completedLoops;
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
         internal Sequence parent;
-        internal TweenCallback onComplete, onUpdate, onKill;
+        internal TweenCallback onComplete;
 
-        internal float FullDuration => delay + duration * loops;
+        internal float FullDuration => duration * loops;
 
-        // Moves the tween on by dt seconds: delay, then its loops, firing callbacks on the way.
+        // Moves the tween on by dt seconds through its loops, firing callbacks on the way.
         internal void Advance(float dt)
         {
             if (!active || complete) return;
-            if (delayLeft > 0)
-            {
-                delayLeft -= dt;
-                if (delayLeft > 0) return;
-                dt = -delayLeft;
-                delayLeft = 0;
-            }
             if (!started)
             {
                 started = true;
@@ -58,7 +51,6 @@ namespace DG.Tweening
                     dt = 0;
                 }
                 Render(from, position);
-                onUpdate?.Invoke();
                 if (!active || position < duration) return;
                 completedLoops++;
                 if (loops >= 0 && completedLoops >= loops)
@@ -83,7 +75,6 @@ namespace DG.Tweening
             completedLoops = 0;
             position = 0;
             complete = false;
-            delayLeft = delay;
         }
 
         public void Kill(bool complete = false)
@@ -94,7 +85,6 @@ namespace DG.Tweening
             active = false;
             DOTween.tweens.Remove(this);
             OnKilled();
-            onKill?.Invoke();
         }
 
         internal virtual void OnKilled() { }
@@ -108,14 +98,7 @@ namespace DG.Tweening
         public void Pause() { playing = false; }
         public void Play() { playing = true; }
 
-        public void Restart()
-        {
-            Reset(true);
-            playing = true;
-        }
-
         public bool IsActive() => active;
-        public bool IsPlaying() => active && playing && !complete;
 
         internal static float Evaluate(Ease e, float t)
         {
@@ -249,8 +232,7 @@ namespace DG.Tweening
             return this;
         }
 
-        public Sequence AppendCallback(TweenCallback callback) => InsertCallback(duration, callback);
-        public Sequence InsertCallback(float atPosition, TweenCallback callback) => Insert(atPosition, new CallbackTween(callback));
+        public Sequence AppendCallback(TweenCallback callback) => Insert(duration, new CallbackTween(callback));
 
         internal override void Render(float from, float to)
         {
@@ -314,8 +296,6 @@ namespace DG.Tweening
             return found.Count;
         }
 
-        public static void Pause(object targetOrId) { tweens.ForEach(t => { if (Is(t, targetOrId)) t.playing = false; }); }
-        public static void Play(object targetOrId) { tweens.ForEach(t => { if (Is(t, targetOrId)) t.playing = true; }); }
         public static void PauseAll() { tweens.ForEach(t => t.playing = false); }
         public static void PlayAll() { tweens.ForEach(t => t.playing = true); }
 
@@ -341,19 +321,19 @@ namespace DG.Tweening
 
         public static T SetEase<T>(this T t, Ease ease) where T : Tween => With(t, x => x.ease = ease);
         public static T SetId<T>(this T t, object id) where T : Tween => With(t, x => x.id = id);
-        public static T SetTarget<T>(this T t, object target) where T : Tween => With(t, x => x.target = target);
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween => With(t, x => x.isIndependentUpdate = isIndependentUpdate);
         public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween => With(t, x => { x.loops = loops == 0 ? 1 : loops; x.loopType = loopType; });
-        public static T SetDelay<T>(this T t, float delay) where T : Tween => With(t, x => x.delay = x.delayLeft = delay);
         public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween => With(t, x => x.isRelative = isRelative);
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween => With(t, x => x.onComplete = action);
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween => With(t, x => x.onUpdate = action);
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween => With(t, x => x.onKill = action);
     }
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOScale(this Transform target, float endValue, float duration) =>
-            DOTween.To(() => target.localScale, v => target.localScale = v, new Vector3(endValue, endValue, endValue), duration).SetTarget(target);
+        public static Tweener DOScale(this Transform target, float endValue, float duration)
+        {
+            Tweener tween = DOTween.To(() => target.localScale, v => target.localScale = v, new Vector3(endValue, endValue, endValue), duration);
+            tween.target = target;
+            return tween;
+        }
     }
 }

@@ -1,9 +1,11 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using Telretor.Application;
 using Telretor.Application.Entities;
 using Telretor.Application.Managers;
+using Telretor.Application.Screens;
 using Telretor.Managers;
 using Xunit;
 using Cell = Telretor.Application.Managers.ItemsManager.BikeCell;
@@ -157,6 +159,77 @@ namespace Tests
             Assert.Equal(0, selected);
             Events.StoreBikeForGameSelected -= onSelected;
             Events.DeniedGemsPurchase -= onDenied;
+        }
+
+        [Fact]
+        public void WalletChangesRaiseTheirEventsAndAreSaved()
+        {
+            var changes = new System.Collections.Generic.List<string>();
+            Action<int> coins = n => changes.Add("coins " + n), gems = n => changes.Add("gems " + n);
+            Events.CoinsChanged += coins;
+            Events.GemsChanged += gems;
+            var saved = (CounterManager.values.coins, CounterManager.values.gems);
+
+            CounterManager.AddCoins(30);
+            CounterManager.RemoveCurrency(10);
+            CounterManager.AddGems(5);
+            CounterManager.RemoveGems(2);
+            CounterManager.Save();
+
+            Assert.Equal(new[] { "coins 30", "coins -10", "gems 5", "gems -2" }, changes);
+            Assert.Equal(saved.coins + 20, StorageManager.GetInt("counter.coins", 0));
+            Assert.Equal(saved.gems + 3, StorageManager.GetInt("counter.gems", 0));
+            Events.CoinsChanged -= coins;
+            Events.GemsChanged -= gems;
+            (CounterManager.values.coins, CounterManager.values.gems) = saved;
+        }
+
+        // The store as a won bike opens it; a cell's onClick (prefab) calls OnStoreElementButtonClicked.
+        [Fact]
+        public void StoreScreenAfterAWonBike()
+        {
+            var cells = ItemsManager.GetBikeCells();
+            var saved = cells.ConvertAll(c => (c.state, c.bikeData));
+            int current = ItemsManager.GetCurrentPlayerBikeCell().index, gems = CounterManager.values.gems;
+            var store = PrefabsManager.Instantiate<Store>();
+            var scene = PrefabsManager.Instantiate<StoreScene>();
+            scene.Start();
+            void Tick(int frames) { for (int i = 0; i < frames; i++) UnityEngine.Engine.Tick(1f / 60); }
+
+            Events.OnReset();
+            StatesManager.ChangeState(StatesManager.State.Store);
+            Events.OnStoreSetBikeRequest(ItemsManager.GetRandomBikeData());
+            Tick(240);
+            var pages = PoolsManager.GetPoolActiveElements<StoreElementsPage>().ToList();
+            Assert.Equal(5, pages.Count); // 40 cells, 8 a page
+
+            pages[0].storeElements[0].OnStoreElementButtonClicked();
+            Tick(30);
+            Assert.Equal(0, ItemsManager.GetCurrentPlayerBikeCell().index);
+            Assert.Equal(ItemsManager.GetBikeCellData(0).bikeData.name, store.bikeNameText.GetComponent<UnityEngine.UI.Text>().text);
+
+            CounterManager.values.gems = 0;
+            var locked = pages[1].storeElements[0];
+            var at = locked.GetPosition();
+            locked.OnStoreElementButtonClicked();
+            Tick(6);
+            Assert.NotEqual(at, locked.GetPosition());
+            Assert.Equal(Cell.State.Locked, ItemsManager.GetBikeCellData(8).state);
+            Assert.Contains(PoolsManager.GetPoolActiveElements<NotEnoughTextEffect>(),
+                e => e.notEnoughText.GetComponent<UnityEngine.UI.Text>().text == "NOT ENOUGH GEMS");
+
+            store.OnBackButtonClicked();
+            Tick(30);
+            Assert.Equal(StatesManager.State.Menu, StatesManager.currentState);
+            Assert.False(store.gameObject.activeSelf || scene.gameObject.activeSelf);
+
+            store.pagesScroll.Reset();
+            store.Unsubscribe();
+            scene.Unsubscribe();
+            for (int i = 0; i < cells.Count; i++) (cells[i].state, cells[i].bikeData) = saved[i];
+            Events.OnStoreCellViewSelected(current);
+            CounterManager.values.gems = gems;
+            StatesManager.currentState = StatesManager.previousState = StatesManager.State.None;
         }
 
         [Fact]

@@ -54,28 +54,6 @@ namespace Telretor
             Music.state = state;
         }
 
-        public static State ChangeState(State state)
-        {
-            if (Music.state != state)
-            {
-                Music.state = state;
-
-                switch (state)
-                {
-                    case State.Enabled:
-                        Enable();
-                        break;
-
-                    case State.Disabled:
-                        Disable();
-                        Stop();
-                        break;
-                }
-            }
-
-            return Music.state;
-        }
-
         public static State ToggleState()
         {
             switch (state)

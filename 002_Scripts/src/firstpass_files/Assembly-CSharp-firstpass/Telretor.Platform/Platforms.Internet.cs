@@ -2,7 +2,7 @@ namespace Telretor.Platform
 {
     public static class Internet
     {
-        public enum Type { None, Wifi, Mobile }
+        public enum Type { None, Wifi }
 
         public static Type Status()
         {

@@ -6,7 +6,7 @@ namespace Telretor.Platform
     // The store is not rebuilt: the Development asset answers every purchase and restore.
     public static class Purchases
     {
-        public enum Result { None, Completed, Canceled, Failed }
+        public enum Result { None, Completed, Canceled }
 
         public class PurchaseData
         {

@@ -2,6 +2,6 @@ namespace Telretor.Platform
 {
     public static class Share
     {
-        public enum Result { None, Succeed, Failed }
+        public enum Result { }
     }
 }
