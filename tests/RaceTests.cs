@@ -8,9 +8,9 @@ namespace Tests
     // Issue 8, items 1-4: the track, riding, bots and places, the tutorial, through the host.
     public class RaceTests
     {
-        // A ramp of scene art: steps across the track from z up to about 4.8 high, ending at z + 16.
-        static IEnumerable<string> Ramp(int z) =>
-            Enumerable.Range(0, 16).Select(i => $"box Ground {z + i} {16 - i} {(i + 1) * 0.3f}");
+        // A ramp of scene art: steps across the track from z up to 16 rises high (4.8), ending at z + 16.
+        static IEnumerable<string> Ramp(int z, float rise = 0.3f) =>
+            Enumerable.Range(0, 16).Select(i => $"box Ground {z + i} {16 - i} {(i + 1) * rise}");
 
         // The same ramp in finer steps, so that the rider leaves it in one jump.
         static IEnumerable<string> SmoothRamp(int z) =>
@@ -37,11 +37,12 @@ namespace Tests
             Assert.Equal(0, host.Pref("levels.tutorial"));
             Assert.Equal(2, host.Pref("counter.level"));
 
-            output = host.Run("ground", "wait 3", "press Missions.OnNextButtonClicked", "wait 1", "tap", "down", "move 700 960", "wait 30", "state");
+            output = host.Run("ground", "wait 3", "press Missions.OnNextButtonClicked", "wait 1", "tap", "down", "move 700 960", "wait 30", "print Road1 transform.position.z", "state");
             Assert.Contains("state: Game\n", output);
             Assert.Contains("state: Lose\n", output);
             Assert.DoesNotContain("state: Complete", output);
             Assert.DoesNotContain("Exception", output);
+            Assert.True(float.Parse(output.Split("Road1.transform.position.z: ")[1].Split('\n')[0]) > 400); // the first road (z 1.2) was cleared behind the camera and reused ahead
         }
 
         [Fact]
@@ -104,15 +105,19 @@ namespace Tests
         }
 
         [Fact]
-        public void TheTutorialJumpShowsTheReleaseHintAndStopsTimeUntilTheRelease()
+        public void TheTutorialJumpsShowTheReleaseAndFlipHintsAndStopTimeUntilThePointerAnswers()
         {
             using var host = new Host();
             var script = new List<string> { "ground", "wait 3", "print ContentTutorial1 gameObject.activeSelf", "tap", "down" };
             script.AddRange(SmoothRamp(30));
-            script.AddRange(new[] { "wait 3.5", "print Time timeScale", "print TutorialHint releaseNode.gameObject.activeSelf", "up", "wait 1", "print Time timeScale" });
+            script.AddRange(new[] { "wait 3.5", "print Time timeScale", "print TutorialHint releaseNode.gameObject.activeSelf", "up", "wait 1", "print Time timeScale", "wait 6", "down" });
+            script.AddRange(Ramp(110, 0.2f)); // held off a second ramp the rider flips past 200 degrees: step 2
+            script.AddRange(new[] { "wait 5", "up", "print Time timeScale", "print TutorialHint pressNode.gameObject.activeSelf", "down", "wait 1", "print Time timeScale" });
             string output = host.Run(script.ToArray());
             Assert.Contains("Time.timeScale: 0\nTutorialHint.releaseNode.gameObject.activeSelf: True\nhide: TutorialHint", output);
             Assert.Contains("Time.timeScale: 0.5\n", output);
+            Assert.Contains("Time.timeScale: 0\nTutorialHint.pressNode.gameObject.activeSelf: True\nhide: TutorialHint\n", output);
+            Assert.EndsWith("Time.timeScale: 1\n", output);
             Assert.Contains("ContentTutorial1.gameObject.activeSelf: True\n", output);
         }
     }
