@@ -1,14 +1,18 @@
 // The host: does what Unity and a phone do for the game. It creates the start object, runs the frames
 // at 60 a second (as fast as possible) and feeds the game the lines of a script:
-//   wait <seconds> | down [x y] | move <x y> | up | tap | press <Screen>.<Method> [arg]
+//   wait <seconds> | down [x y] | move <x y> | up | tap
+//   press <Screen>.<Method> [arg]           a public method of a shown screen, as a prefab's onClick calls it
+//   press <class>[i].<Method> [arg]         the same on the i-th shown <class> (e.g. StoreElement[2], a store cell)
 //   pause | resume | state | prefs        (# starts a comment)
 //   click <Button class> [index]            a touch on a button that is shown (down, up, click)
 //   trigger <class> <other class>           the engine's OnTriggerEnter on <class> with the collider of <other class>
+//   collide <class> <other class>           the engine's OnCollisionEnter on <class> with a Collision of <other class>'s object
 //   ground                                  the scene holds the track's ground (scene art), from the start wherever
 //                                           the line stands: a box on layer Ground
 //   box <layer> <z> <length> <height>       scene art on the track (ramp step, Trampoline, BoostPlatform): a box
 //                                           across the track from z over length, from the ground up to height;
-//                                           on layer Box it is the game's Box (a crate of a box preset)
+//                                           on layer Box it is the game's Box (a crate of a box preset), on Pickups a Coin
+//   development <json>                      fields of the Development asset set as in the editor (ad fill and results)
 //   art <Screen>[.field] <class>            prefab art that no field names: a blank <class> put under <Screen> (or its field)
 //   scroll <class> <value>                  a drag of the shown <class>'s Scrollbar to value (its onValueChanged: OnScrollbarValueChanged)
 //   print <class> <member>[.<member>...]    the value of a field, property or parameterless method of the first shown <class>
@@ -68,7 +72,9 @@ foreach (string raw in script)
         case "state": Console.WriteLine($"state: {StatesManager.currentState}"); break;
         case "prefs": Prefs(); break;
         case "click": Click(words); break;
-        case "trigger": Trigger(words[1], words[2]); break;
+        case "trigger": Contact("OnTriggerEnter", words[1], words[2]); break;
+        case "collide": Contact("OnCollisionEnter", words[1], words[2]); break;
+        case "development": JsonUtility.FromJsonOverwrite(raw.Split('#')[0].Trim()[12..], Telretor.Platform.Settings.development); break;
         case "ground": break;
         case "box": Box(words[1], float.Parse(words[2]), float.Parse(words[3]), float.Parse(words[4])); break;
         case "art": Art(words[1], words[2]); break;
@@ -106,16 +112,17 @@ static void Send(Action action)
 
 static void Press(string[] words)
 {
-    string[] name = words[1].Split('.');
-    Presentation screen = CanvasManager.canvas.GetComponentsInChildren<Presentation>(true).FirstOrDefault(s => s.GetType().Name == name[0]);
-    if (screen == null || !screen.gameObject.activeInHierarchy)
+    string[] name = words[1].Split('.'), at = name[0].Split('[', ']');
+    Component target = at.Length > 1 ? Find(at[0], int.Parse(at[1]))
+        : CanvasManager.canvas.GetComponentsInChildren<Presentation>(true).FirstOrDefault(s => s.GetType().Name == name[0]);
+    if (target == null || !target.gameObject.activeInHierarchy)
     {
         Console.WriteLine($"press: {name[0]} is not shown");
         return;
     }
-    MethodInfo method = screen.GetType().GetMethod(name[1], BindingFlags.Public | BindingFlags.Instance);
+    MethodInfo method = target.GetType().GetMethod(name[1], BindingFlags.Public | BindingFlags.Instance);
     object[] parameters = method.GetParameters().Select((p, i) => Convert.ChangeType(words[2 + i], p.ParameterType)).ToArray();
-    Send(() => method.Invoke(screen, parameters));
+    Send(() => method.Invoke(target, parameters));
 }
 
 static Component Find(string name, int index = 0) =>
@@ -134,16 +141,17 @@ static void Click(string[] words)
     Send(() => ((IPointerClickHandler)button).OnPointerClick(Data()));
 }
 
-static void Trigger(string name, string other)
+static void Contact(string message, string name, string other)
 {
-    Component target = Find(name), collider = Find(other);
-    if (target == null || collider == null)
+    Component target = Find(name), with = Find(other);
+    if (target == null || with == null)
     {
-        Console.WriteLine($"trigger: {name} or {other} is not there");
+        Console.WriteLine($"{message}: {name} or {other} is not there");
         return;
     }
-    MethodInfo method = target.GetType().GetMethod("OnTriggerEnter", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-    Send(() => method.Invoke(target, new object[] { collider.GetComponent<Collider>() }));
+    MethodInfo method = target.GetType().GetMethod(message, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+    object argument = message == "OnTriggerEnter" ? with.GetComponent<Collider>() : new Collision { gameObject = with.gameObject };
+    Send(() => method.Invoke(target, new[] { argument }));
 }
 
 static void Ground() => Box("Ground", -50000, 100000, 0, 1);
@@ -153,6 +161,8 @@ static void Box(string layer, float z, float length, float height, float depth =
     GameObject art = new GameObject(layer) { layer = LayerMask.NameToLayer(layer) };
     BoxCollider box = art.AddComponent<BoxCollider>();
     if (layer == "Box") art.AddComponent<Box>();
+    if (layer == "Pickups") art.AddComponent<MeshRenderer>();
+    if (layer == "Pickups") art.AddComponent<Coin>();
     box.center = new Vector3(0, (height - depth) / 2, z + length / 2);
     box.size = new Vector3(100, height + depth, length);
 }
@@ -191,6 +201,11 @@ static void Print(string name, string path)
         MemberInfo info = null;
         for (; info == null && type != null; type = type.BaseType)
             info = type.GetMember(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly).FirstOrDefault();
+        if (info == null)
+        {
+            Console.WriteLine($"print: {name}.{path} is not there");
+            return;
+        }
         value = info is FieldInfo field ? field.GetValue(value) : info is PropertyInfo property ? property.GetValue(value) : ((MethodInfo)info).Invoke(value, null);
         type = value?.GetType();
     }

@@ -43,6 +43,8 @@ namespace UnityEngine
             {
                 GameObject prefab = new GameObject(path.Split('/').Last()) { template = true, prefabRoot = named };
                 asset = prefab.AddComponent(named);
+                if (text != null) JsonUtility.FromJsonOverwrite(text, asset); // the prefab's own field values, and its object's layer
+                if (text != null && JsonNode.Parse(text)["layer"] is JsonNode layer) prefab.layer = LayerMask.NameToLayer(layer.GetValue<string>());
             }
             else if (typeof(ScriptableObject).IsAssignableFrom(named) && named != typeof(ScriptableObject) && text != null)
             {
@@ -94,6 +96,7 @@ namespace UnityEngine
             GameObject go = new GameObject(source.name + "(Clone)") { template = true, layer = source.layer, tag = source.tag };
             Component c = root == null ? null : go.AddComponent(root);
             if (c != null) Fill(c, go.transform, root, 0);
+            if (original is Component && c != null) foreach (FieldInfo f in Fields(root).Where(f => f.FieldType.IsPrimitive)) f.SetValue(c, f.GetValue(original));
             go.template = false;
             if (!source.activeSelf) go.SetActive(false);
             Engine.Refresh(go);
@@ -190,7 +193,7 @@ namespace UnityEngine
     {
         public static T FromJson<T>(string json) => (T)Read(JsonNode.Parse(json), typeof(T), null);
 
-        internal static void FromJsonOverwrite(string json, object target) => ReadInto(JsonNode.Parse(json).AsObject(), target);
+        public static void FromJsonOverwrite(string json, object target) => ReadInto(JsonNode.Parse(json).AsObject(), target);
 
         static void ReadInto(JsonObject json, object target)
         {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using DG.Tweening;
 using Telretor.Application.Managers;
 using Telretor.Application.Screens;
@@ -32,7 +33,7 @@ namespace Tests
             Seed(host, "");
             string output = host.Run("art Settings ButtonToggleSound", "art Settings ButtonToggleMusic",
                 "art Settings.vibrationToggle ButtonToggleVibration", "art Settings SensitivityScrollbar", "wait 3",
-                "press SettingsButton.OnSettingsButtonClicked", "wait 1",
+                "press SettingsButton.OnSettingsButtonClicked", "wait 1", "development {\"purchases\": 1}", // no store answer from the data
                 "press Settings.OnRestorePurchasesButtonClicked", "press Settings.OnNoAdsButtonClicked", "press Settings.OnLeaderboardsButtonClicked",
                 "click ButtonToggleMusic", "state", "click ButtonToggleMusic", "click ButtonToggleSound", "click ButtonToggleVibration",
                 "scroll SensitivityScrollbar 0.8", "press Settings.OnBackButtonClicked", "wait 1", "state");
@@ -54,10 +55,13 @@ namespace Tests
         {
             using var host = new Host();
             Seed(host, "");
-            string output = host.Run("ground", "wait 3", "tap", "wait 1", "press PauseButton.OnPauseButtonClicked", "wait 1",
-                "press Pause.OnContinueButtonClicked", "wait 1", "tap", "wait 1", "pause", "wait 1", "resume",
+            const string z = "print PlayerManager player.transform.position.z";
+            string output = host.Run("ground", "wait 3", "tap", "wait 1", "press PauseButton.OnPauseButtonClicked", "wait 0.1", z, "wait 1", z,
+                "press Pause.OnContinueButtonClicked", "wait 1", z, "tap", "wait 1", "pause", "wait 0.1", z, "wait 1", z, "resume",
                 "press Pause.OnRestartButtonClicked", "wait 2");
             string screens = Screens(output);
+            float[] held = output.Split('\n').Where(l => l.StartsWith("PlayerManager.player")).Select(l => float.Parse(l.Split(' ')[1])).ToArray();
+            Assert.True(held[0] == held[1] && held[1] == held[2] && held[2] < held[3] && held[3] == held[4]); // the riders hold through Pause and Prepare
             Assert.Contains("state: Pause\nshow: Background\nhide: Game", screens);
             Assert.Contains("hide: Pause\nstate: Prepare\nshow: Tutorial\nstate: Game", screens);
             Assert.Equal(2, screens.Split("show: Pause\n").Length - 1);
@@ -98,6 +102,7 @@ namespace Tests
             Assert.Contains("hide: RateUs", output);
             Assert.Equal(5, host.Pref("counter.gamesCount"));
             Assert.DoesNotContain("Exception", output);
+            Assert.Contains("CounterManager.values.ratingSet: True", host.Run("print CounterManager values.ratingSet")); // saved when given
         }
     }
 
@@ -114,7 +119,7 @@ namespace Tests
 
         public void Dispose()
         {
-            Telretor.Platform.Settings.development.purchases = Purchases.Result.Canceled;
+            Purchases.result = Purchases.Result.Canceled;
             Ad.state = Ad.State.Enabled;
             LevelsManager.isTutorial = false;
             StatesManager.currentState = StatesManager.previousState = State.None;
@@ -132,7 +137,7 @@ namespace Tests
         [Fact]
         public void PaidRestoreAndNoAdsSwitchAdsOff()
         {
-            Telretor.Platform.Settings.development.purchases = Purchases.Result.Completed;
+            Purchases.result = Purchases.Result.Completed;
             var settings = Screen<Telretor.Application.Screens.Settings>();
             settings.OnRestorePurchasesButtonClicked();
             Assert.Equal(Ad.State.Disabled, Ad.state);

@@ -7,7 +7,10 @@ using Telretor.Application.Entities;
 using Telretor.Application.Managers;
 using Telretor.Application.Screens;
 using Telretor.Managers;
+using Ad = Telretor.Platform.Ad;
+using Settings = Telretor.Platform.Settings;
 using Xunit;
+using Display = Telretor.Settings.Settings.DisplaySettings;
 using Cell = Telretor.Application.Managers.ItemsManager.BikeCell;
 
 namespace Tests
@@ -34,10 +37,8 @@ namespace Tests
         {
             using var host = Later(("missions.0.index", 3), ("missions.0.currentValue", 5), ("missions.0.completed", 1),
                 ("missions.1.index", 0), ("missions.1.currentValue", 1), ("missions.2.index", 11));
-            string output = host.Run("wait 3", "press Missions.OnNewMissionsButtonClicked", "wait 16",
-                "press Missions.OnNextButtonClicked", "wait 1", "state");
+            string output = host.Run("wait 3", "press Missions.OnNextButtonClicked", "wait 1", "state");
             Assert.Contains("state: Missions\n", output);
-            Assert.Contains("AudioSource.Play DeniedPurchase", output);
             Assert.EndsWith("state: Menu\n", output);
             Assert.Equal(5, host.Pref("counter.gems"));
             Assert.Equal(1, host.Pref("missions.0.rewardReceived"));
@@ -118,6 +119,36 @@ namespace Tests
             flips.ReceiveReward();
             Assert.Equal(gems + 5, CounterManager.values.gems);
             Assert.False(MissionsManager.IsAnyMissionWaitingForReward());
+        }
+
+        // The new-missions button shows when the screen is opened from the menu (no path of the code opens it so).
+        [Fact]
+        public void NewMissionsButtonAsksAnInterstitialAndShakesWhenItFails()
+        {
+            var screen = PrefabsManager.Instantiate<Missions>();
+            screen.Start();
+            StatesManager.previousState = StatesManager.State.Menu;
+            MissionsManager.GetMissions().Clear();
+            Events.OnMissions();
+            Assert.True(screen.newMissionsButton.gameObject.activeSelf);
+            bool denied = false;
+            Action onDenied = () => denied = true;
+            Events.DeniedPurchase += onDenied;
+            Settings.settings.interstitial.display = Display.Display;
+            Settings.development.interstitialAvailable = true;
+            Settings.development.interstitial = new[] { Ad.Result.Failed, Ad.Result.Succeed };
+
+            screen.OnNewMissionsButtonClicked();
+            Assert.True(denied);
+            Assert.Empty(MissionsManager.GetMissions());
+
+            screen.OnNewMissionsButtonClicked();
+            Assert.Equal(SettingsManager.application.missionsCount, MissionsManager.GetMissions().Count);
+            Assert.True(screen.buttonOK.gameObject.activeSelf && !screen.newMissionsButton.gameObject.activeSelf);
+            Events.DeniedPurchase -= onDenied;
+            Settings.development.interstitialAvailable = false;
+            screen.Unsubscribe();
+            StatesManager.previousState = StatesManager.State.None;
         }
 
         [Fact]

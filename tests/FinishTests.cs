@@ -41,6 +41,21 @@ namespace Tests
         }
 
         [Fact]
+        public void BikeWonForAFilledVideoOpensTheStoreWhoseThirdCellBecomesTheRidersBike()
+        {
+            using var host = new Host();
+            string output = Race(host, "{\"levels.tutorial\":0,\"counter.gems\":25}", Ramp, Boosts, new[] { "wait 20",
+                "print PlayerManager player.bike.frameMesh.sharedMesh.name", "development {\"videoAvailable\": true, \"incentivized\": [1]}",
+                "press Complete.OnBikeForWatchingVideoClicked", "wait 5", "press StoreElement[2].OnStoreElementButtonClicked", "wait 2",
+                "print Store currentCellIndex", "print PlayerManager player.bike.frameMesh.sharedMesh.name" });
+            Assert.Contains("PlayerManager.player.bike.frameMesh.sharedMesh.name: CLASSIC\n", output);
+            Assert.Contains("show: Store", output);
+            Assert.Contains("Store.currentCellIndex: 2\n", output);
+            Assert.DoesNotContain("sharedMesh.name: CLASSIC", output.Split("Store.currentCellIndex")[1]);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void LostRaceShowsLoseWhoseRestartGoesBackToTheMenuOnTheSameLevel()
         {
             using var host = new Host();

@@ -61,6 +61,23 @@ namespace Tests
         }
 
         [Fact]
+        public void ACrateHitAndACoinAdvanceTheirMissionsAndABotMeetingTheRiderAheadIsPushed()
+        {
+            using var host = new Host();
+            Directory.CreateDirectory(host.data);
+            int now = (int)(System.DateTime.Now - new System.DateTime(1970, 1, 1)).TotalSeconds;
+            File.WriteAllText(Path.Combine(host.data, "PlayerPrefs.json"), "{\"counter.level\": 2, \"levels.tutorial\": 0, \"missions.time\": " + now +
+                ", \"missions.count\": 2, \"missions.0.index\": 7, \"missions.0.currentValue\": 19, \"missions.1.index\": 5, \"missions.1.currentValue\": 49}");
+            string output = host.Run("ground", "wait 3", "press Missions.OnNextButtonClicked", "wait 1", "tap", "down", "wait 1", "box Box 40 1 1", "box Pickups 30 1 1",
+                "collide Player Box", "print MissionsManager IsAnyMissionWaitingForReward", "print MissionsManager IsAnyMissionActive",
+                "trigger Player Coin", "print MissionsManager IsAnyMissionActive", "print CounterManager values.levelCoins", "collide Bot Player", "print Bot state");
+            Assert.Contains("AudioSource.Play Box\nAudioSource.Stop Box\nMissionsManager.IsAnyMissionWaitingForReward: True\nMissionsManager.IsAnyMissionActive: True\n", output);
+            Assert.Contains("AudioSource.Play Coin\nAudioSource.Stop Coin\nMissionsManager.IsAnyMissionActive: False\nCounterManager.values.levelCoins: 1\n", output);
+            Assert.Contains("AudioSource.Play CollidedWithBot", output);
+            Assert.EndsWith("Bot.state: Normal\n", output);
+        }
+
+        [Fact]
         public void WithoutGroundTheRiderNeverReachesTheFinish()
         {
             using var host = new Host();

@@ -73,8 +73,8 @@ namespace Tests
         {
             using var host = new Host();
             string output = host.Run("wait 3");
-            Assert.Contains("FB.LogAppEvent Screen Showed {fb_description=Tutorial}", output);
-            Assert.Contains("Firebase.LogEvent Screen_Showed", output);
+            Assert.Contains("FB.LogAppEvent Screen Showed {name=Tutorial, fb_description=Tutorial}", output);
+            Assert.Contains("Firebase.LogEvent Screen_Showed {name=Tutorial}", output);
             Assert.Contains("GameAnalytics.NewDesignEvent Screen Showed", output);
             Assert.Contains("Firebase.RemoteConfig.FetchAsync failed", output);
             Assert.DoesNotContain("Exception", output);
@@ -129,7 +129,7 @@ namespace Tests
         public void BoughtNoAdsKeepsAdsOff()
         {
             var results = new List<Ad.Result>();
-            Settings.development.purchases = Purchases.Result.Completed;
+            Purchases.result = Purchases.Result.Completed;
             SettingsScreen screen = PrefabsManager.Instantiate<SettingsScreen>();
             Ad.counters = default;
             try
@@ -138,7 +138,7 @@ namespace Tests
             }
             finally
             {
-                Settings.development.purchases = Purchases.Result.Canceled;
+                Purchases.result = Purchases.Result.Canceled;
             }
 
             Assert.Equal(Ad.State.Disabled, Ad.state);

@@ -32,7 +32,8 @@ namespace Tests
         public void TapOnTheControlStartsTheRace()
         {
             using var host = new Host();
-            string output = host.Run("wait 3", "tap", "wait 1");
+            string output = host.Run("wait 0.3", "tap", "wait 3", "tap", "wait 1");
+            Assert.DoesNotContain("state: Game", output.Split("hide: Preloader")[0]); // locked while the Preloader fades
             Assert.Contains("state: Game", output);
             Assert.Contains("show: Game", output);
             Assert.DoesNotContain("Exception", output);

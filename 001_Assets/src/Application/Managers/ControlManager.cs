@@ -8,6 +8,7 @@ namespace Telretor.Application.Managers
 		#region Properties
 
 		public static bool action;
+		public static bool interactions = true;
 
 		#endregion
 
@@ -40,15 +41,21 @@ namespace Telretor.Application.Managers
 			action = false;
 		}
 
-		//- The Control stops taking touches while locked; the first lock comes before it exists
+		//- The Control stops taking touches while locked; the first lock comes before it exists, so the state is kept for it
 		static void OnLockControlRequest()
 		{
-			Object.FindObjectOfType<Control>()?.SetInteractions(false);
+			SetInteractions(false);
 		}
 
 		static void OnUnlockControlRequest()
 		{
-			Object.FindObjectOfType<Control>()?.SetInteractions(true);
+			SetInteractions(true);
+		}
+
+		static void SetInteractions(bool enabled)
+		{
+			interactions = enabled;
+			Object.FindObjectOfType<Control>()?.SetInteractions(enabled);
 		}
 
 		#endregion

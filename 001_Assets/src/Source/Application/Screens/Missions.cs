@@ -118,7 +118,7 @@ namespace Telretor.Application.Screens
         }
         public void OnNewMissionsButtonClicked()
         {
-            Ad.Show(Ad.Type.Video, (Ad.Result result) =>
+            Ad.Show(Ad.Type.Interstitial, (Ad.Result result) =>
             {
                 if (result == Ad.Result.Succeed)
                 {

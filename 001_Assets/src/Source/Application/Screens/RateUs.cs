@@ -79,6 +79,7 @@ namespace Telretor.Application.Screens
                 {
                     Media.OpenStore();
                     CounterManager.values.ratingSet = true;
+                    CounterManager.Save();
                 }
                 Hide();
             }

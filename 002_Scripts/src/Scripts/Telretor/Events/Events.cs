@@ -141,7 +141,7 @@ namespace Telretor
         {
             ScreenShowed?.Invoke(name);
             OnAnalyticsScreenChangedRequest(name);
-            OnAnalyticsRequest(new Event { name = "Screen Showed", description = name });
+            OnAnalyticsRequest(new Event { name = "Screen Showed", description = name, parameters = { new EventParameter { name = "name", value = name } } });
         }
 
         public static void OnScreenHidden(string name) { ScreenHidden?.Invoke(name); }
@@ -165,13 +165,13 @@ namespace Telretor
         public static void OnPopupShowed(string name)
         {
             PopupShowed?.Invoke(name);
-            OnAnalyticsRequest(new Event { name = "Popup Showed", description = name });
+            OnAnalyticsRequest(new Event { name = "Popup Showed", description = name, parameters = { new EventParameter { name = "name", value = name } } });
         }
 
         public static void OnPopupHidden(string name)
         {
             PopupHidden?.Invoke(name);
-            OnAnalyticsRequest(new Event { name = "Popup Hidden", description = name });
+            OnAnalyticsRequest(new Event { name = "Popup Hidden", description = name, parameters = { new EventParameter { name = "name", value = name } } });
         }
 
         #endregion

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Telretor.Platform
 {
-    // The store is not rebuilt: the Development asset answers every purchase and restore.
+    // The store is not rebuilt: every purchase and restore is answered unpaid (Canceled); only a test sets another answer.
     public static class Purchases
     {
         public enum Result { None, Completed, Canceled }
@@ -14,6 +14,8 @@ namespace Telretor.Platform
             public string price;
         }
 
+        public static Result result = Result.Canceled;
+
         public static List<PurchaseData> purchases = new List<PurchaseData>
         {
             new PurchaseData { id = "noads", price = "$2.99" }
@@ -21,14 +23,14 @@ namespace Telretor.Platform
 
         public static void Purchase(string id, Action<Result> action)
         {
-            action(Settings.development.purchases);
+            action(result);
         }
 
         public static void Restore(Action<Result, string> action)
         {
             foreach (PurchaseData purchase in purchases)
             {
-                action(Settings.development.purchases, purchase.id);
+                action(result, purchase.id);
             }
         }
     }

@@ -12,6 +12,11 @@ namespace Telretor.Application.Entities
 
         protected Vector3 currentPointerDelta;
 
+        protected virtual void Awake()
+        {
+            SetInteractions(ControlManager.interactions);
+        }
+
         protected override void OnPointerDown()
         {
             prevPointerPosition = Input.mousePosition;

@@ -511,6 +511,8 @@ namespace Telretor.Application.Entities
 			{
 				case StatesManager.State.Menu:
 				case StatesManager.State.Finish:
+				case StatesManager.State.Pause:
+				case StatesManager.State.Prepare:
 				break;
 				default: UpdateStates(); break;
 			}
