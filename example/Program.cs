@@ -201,7 +201,7 @@ static void Print(string name, string path)
         MemberInfo info = null;
         for (; info == null && type != null; type = type.BaseType)
             info = type.GetMember(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly).FirstOrDefault();
-        if (info == null)
+        if (info == null || info is MethodInfo method && (method.ContainsGenericParameters || method.GetParameters().Length > 0))
         {
             Console.WriteLine($"print: {name}.{path} is not there");
             return;

@@ -134,6 +134,7 @@ namespace Tests
             bool denied = false;
             Action onDenied = () => denied = true;
             Events.DeniedPurchase += onDenied;
+            Ad.state = Ad.State.Enabled;
             Settings.settings.interstitial.display = Display.Display;
             Settings.development.interstitialAvailable = true;
             Settings.development.interstitial = new[] { Ad.Result.Failed, Ad.Result.Succeed };
