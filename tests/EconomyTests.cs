@@ -137,12 +137,13 @@ namespace Tests
             Ad.state = Ad.State.Enabled;
             Settings.settings.interstitial.display = Display.Display;
             Settings.development.interstitialAvailable = true;
-            Settings.development.interstitial = new[] { Ad.Result.Failed, Ad.Result.Succeed };
+            Settings.development.interstitial = new[] { Ad.Result.Failed };
 
             screen.OnNewMissionsButtonClicked();
             Assert.True(denied);
             Assert.Empty(MissionsManager.GetMissions());
 
+            Settings.development.interstitial = new[] { Ad.Result.Succeed };
             screen.OnNewMissionsButtonClicked();
             Assert.Equal(SettingsManager.application.missionsCount, MissionsManager.GetMissions().Count);
             Assert.True(screen.buttonOK.gameObject.activeSelf && !screen.newMissionsButton.gameObject.activeSelf);
