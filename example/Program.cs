@@ -161,8 +161,11 @@ static void Box(string layer, float z, float length, float height, float depth =
     GameObject art = new GameObject(layer) { layer = LayerMask.NameToLayer(layer) };
     BoxCollider box = art.AddComponent<BoxCollider>();
     if (layer == "Box") art.AddComponent<Box>();
-    if (layer == "Pickups") art.AddComponent<MeshRenderer>();
-    if (layer == "Pickups") art.AddComponent<Coin>();
+    if (layer == "Pickups")
+    {
+        art.AddComponent<MeshRenderer>();
+        art.AddComponent<Coin>();
+    }
     box.center = new Vector3(0, (height - depth) / 2, z + length / 2);
     box.size = new Vector3(100, height + depth, length);
 }

@@ -43,8 +43,9 @@ namespace UnityEngine
             {
                 GameObject prefab = new GameObject(path.Split('/').Last()) { template = true, prefabRoot = named };
                 asset = prefab.AddComponent(named);
-                if (text != null) JsonUtility.FromJsonOverwrite(text, asset); // the prefab's own field values, and its object's layer
-                if (text != null && JsonNode.Parse(text)["layer"] is JsonNode layer) prefab.layer = LayerMask.NameToLayer(layer.GetValue<string>());
+                JsonObject json = text == null ? null : JsonNode.Parse(text).AsObject(); // the prefab's own field values, and its object's layer
+                if (json != null) JsonUtility.ReadInto(json, asset);
+                if (json?["layer"] is JsonNode layer) prefab.layer = LayerMask.NameToLayer(layer.GetValue<string>());
             }
             else if (typeof(ScriptableObject).IsAssignableFrom(named) && named != typeof(ScriptableObject) && text != null)
             {
@@ -195,7 +196,7 @@ namespace UnityEngine
 
         public static void FromJsonOverwrite(string json, object target) => ReadInto(JsonNode.Parse(json).AsObject(), target);
 
-        static void ReadInto(JsonObject json, object target)
+        internal static void ReadInto(JsonObject json, object target)
         {
             foreach (FieldInfo f in Fields(target.GetType()))
             {

@@ -16,12 +16,12 @@ namespace Tests
         static IEnumerable<string> SmoothRamp(int z) =>
             Enumerable.Range(0, 48).Select(i => $"box Ground {z + i / 3f} {16 - i / 3f} {(i + 1) * 0.1f}");
 
-        // A host on the second level (the tutorial done), racing the bots.
-        static Host Level2()
+        // A host on the second level (the tutorial done), racing the bots; prefs adds saved values.
+        static Host Level2(string prefs = "")
         {
             var host = new Host();
             Directory.CreateDirectory(host.data);
-            File.WriteAllText(Path.Combine(host.data, "PlayerPrefs.json"), "{\"counter.level\": 2, \"levels.tutorial\": 0}");
+            File.WriteAllText(Path.Combine(host.data, "PlayerPrefs.json"), "{\"counter.level\": 2, \"levels.tutorial\": 0" + prefs + "}");
             return host;
         }
 
@@ -63,11 +63,9 @@ namespace Tests
         [Fact]
         public void ACrateHitAndACoinAdvanceTheirMissionsAndABotMeetingTheRiderAheadIsPushed()
         {
-            using var host = new Host();
-            Directory.CreateDirectory(host.data);
             int now = (int)(System.DateTime.Now - new System.DateTime(1970, 1, 1)).TotalSeconds;
-            File.WriteAllText(Path.Combine(host.data, "PlayerPrefs.json"), "{\"counter.level\": 2, \"levels.tutorial\": 0, \"missions.time\": " + now +
-                ", \"missions.count\": 2, \"missions.0.index\": 7, \"missions.0.currentValue\": 19, \"missions.1.index\": 5, \"missions.1.currentValue\": 49}");
+            using var host = Level2(", \"missions.time\": " + now +
+                ", \"missions.count\": 2, \"missions.0.index\": 7, \"missions.0.currentValue\": 19, \"missions.1.index\": 5, \"missions.1.currentValue\": 49");
             string output = host.Run("ground", "wait 3", "press Missions.OnNextButtonClicked", "wait 1", "tap", "down", "wait 1", "box Box 40 1 1", "box Pickups 30 1 1",
                 "collide Player Box", "print MissionsManager IsAnyMissionWaitingForReward", "print MissionsManager IsAnyMissionActive",
                 "trigger Player Coin", "print MissionsManager IsAnyMissionActive", "print CounterManager values.levelCoins", "collide Bot Player", "print Bot state");
