@@ -40,7 +40,7 @@ for (int i = 0; i < args.Length; i++)
     if (args[i] == "--data") Application.persistentDataPath = Path.GetFullPath(args[++i]);
     else path = args[i];
 }
-string[] script = path != null ? File.ReadAllLines(path) : Console.IsInputRedirected ? Console.In.ReadToEnd().Split('\n') : null;
+string[] script = path != null ? File.ReadAllLines(path) : Console.IsInputRedirected ? Console.In.ReadToEnd().Split('\r', '\n') : null;
 if (script == null || script.All(string.IsNullOrWhiteSpace)) script = defaultScenario;
 
 Telretor.Application.Events.StateChanged += () => Console.WriteLine($"state: {StatesManager.currentState}");
@@ -121,6 +121,11 @@ static void Press(string[] words)
         return;
     }
     MethodInfo method = target.GetType().GetMethod(name[1], BindingFlags.Public | BindingFlags.Instance);
+    if (method == null)
+    {
+        Console.WriteLine($"press: {words[1]} is not there");
+        return;
+    }
     object[] parameters = method.GetParameters().Select((p, i) => Convert.ChangeType(words[2 + i], p.ParameterType)).ToArray();
     Send(() => method.Invoke(target, parameters));
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Firebase SDK for Unity (Firebase, Firebase.Analytics, Firebase.RemoteConfig), written from how
 // this code calls it: analytics calls are printed; Remote Config has no server, so a fetch fails and reading a
-// value throws, and the game keeps its own settings.
+// value throws, and the game keeps its own settings. Firebase.Extensions: continuations on the main thread.
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -50,28 +50,29 @@ namespace Firebase.RemoteConfig
         public double DoubleValue { get; }
     }
 
-    // A failed fetch whose continuations run at once on the caller's thread, so none races the frame loop.
-    public sealed class FetchTask : Task
-    {
-        internal FetchTask() : base(() => throw new InvalidOperationException("no server")) { RunSynchronously(); }
-
-        public new Task ContinueWith(Action<Task> continuation)
-        {
-            continuation(this);
-            return CompletedTask;
-        }
-    }
-
     public static class FirebaseRemoteConfig
     {
         public static ConfigValue GetValue(string key) => throw new InvalidOperationException("Firebase Remote Config has no value for " + key);
 
-        public static FetchTask FetchAsync(TimeSpan cacheExpiration)
+        public static Task FetchAsync(TimeSpan cacheExpiration)
         {
             Debug.Log("Firebase.RemoteConfig.FetchAsync failed: no server");
-            return new FetchTask();
+            return Task.FromException(new InvalidOperationException("no server"));
         }
 
         public static bool ActivateFetched() => false;
+    }
+}
+
+namespace Firebase.Extensions
+{
+    // The frame loop's thread is the main thread, and a fetch has ended when it returns: the continuation runs at once.
+    public static class TaskExtension
+    {
+        public static Task ContinueWithOnMainThread(this Task task, Action<Task> continuation)
+        {
+            continuation(task);
+            return Task.CompletedTask;
+        }
     }
 }

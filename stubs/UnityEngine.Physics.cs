@@ -110,6 +110,7 @@ namespace UnityEngine
 
         public static RaycastHit[] BoxCastAll(Vector3 center, Vector3 halfExtents, Vector3 direction, Quaternion orientation, float maxDistance, int layermask)
         {
+            if (direction == Vector3.zero) return new RaycastHit[0]; // a cast needs a direction, as in Unity
             Bounds box = new Bounds(center, halfExtents * 2);
             box.Encapsulate(new Bounds(center + direction.normalized * maxDistance, halfExtents * 2));
             return Colliders(layermask).Where(c => Overlap(box, c.worldBounds))

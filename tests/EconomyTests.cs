@@ -182,11 +182,16 @@ namespace Tests
             Assert.Equal(ItemsManager.BikeData.Rarity.Basic, ItemsManager.GetBikeCellData(1).bikeData.rarity);
             Assert.Equal(1, selected);
 
+            var unlocked = new System.Collections.Generic.List<int>();
+            Action<int> onUnlocked = unlocked.Add;
+            Events.StoreBikeSocialUnlock += onUnlocked;
             element.SetInfo(ItemsManager.GetBikeCellData(7));
             element.Subscribe();
             element.OnStoreElementButtonClicked();
             element.Unsubscribe();
+            Events.StoreBikeSocialUnlock -= onUnlocked;
             Assert.Equal(Cell.State.Filled, ItemsManager.GetBikeCellData(7).state);
+            Assert.Equal(new[] { 7 }, unlocked); // one unlock animation
 
             Events.OnStoreCellViewSelected(0);
             Assert.Equal(0, selected);

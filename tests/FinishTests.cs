@@ -33,6 +33,7 @@ namespace Tests
             Assert.Contains("show: Complete", output);
             Assert.Contains("Ironsource.FetchVideo", output);
             Assert.EndsWith("state: Menu\n", output);
+            Assert.Contains("Ironsource.HideSquare", output.Split("show: Complete")[1]); // the collect hides the square ad
             Assert.Equal(0, host.Pref("counter.gems"));
             Assert.True(host.Pref("counter.levelCoins") > 0);
             Assert.Equal(host.Pref("counter.levelCoins"), host.Pref("counter.coins"));
@@ -45,7 +46,7 @@ namespace Tests
         {
             using var host = new Host();
             string output = Race(host, "{\"levels.tutorial\":0,\"counter.gems\":25}", Ramp, Boosts, new[] { "wait 20",
-                "print PlayerManager player.bike.frameMesh.sharedMesh.name", "development {\"videoAvailable\": true, \"incentivized\": [1]}",
+                "print PlayerManager player.bike.frameMesh.sharedMesh.name", "development {\"videoAvailable\": true, \"video\": [1]}",
                 "press Complete.OnBikeForWatchingVideoClicked", "wait 5", "press StoreElement[2].OnStoreElementButtonClicked", "wait 2",
                 "print Store currentCellIndex", "print PlayerManager player.bike.frameMesh.sharedMesh.name" });
             Assert.Contains("PlayerManager.player.bike.frameMesh.sharedMesh.name: CLASSIC\n", output);
@@ -140,7 +141,7 @@ namespace Tests
         public void FilledVideoOfTheFinishGivesTheGems()
         {
             PlatformSettings.development.videoAvailable = true;
-            PlatformSettings.development.incentivized = new[] { Telretor.Platform.Ad.Result.Succeed };
+            PlatformSettings.development.video = new[] { Telretor.Platform.Ad.Result.Succeed };
             Telretor.Platform.Ad.state = Telretor.Platform.Ad.State.Enabled;
 
             PrefabsManager.Instantiate<Telretor.Application.Screens.Lose>().OnGemsForWatchingVideoClicked();

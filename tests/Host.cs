@@ -19,13 +19,27 @@ namespace Tests
             string file = Path.Combine(data, "script.txt");
             Directory.CreateDirectory(data);
             File.WriteAllLines(file, script);
-            var info = new ProcessStartInfo("dotnet", $"Example.dll \"{file}\" --data \"{data}\"")
+            return Start($"\"{file}\" --data \"{data}\"", null);
+        }
+
+        // The script on standard input, as a shell's pipe gives it.
+        public string Pipe(string input) => Start($"--data \"{data}\"", input);
+
+        string Start(string arguments, string input)
+        {
+            var info = new ProcessStartInfo("dotnet", "Example.dll " + arguments)
             {
                 WorkingDirectory = AppContext.BaseDirectory,
                 RedirectStandardOutput = true,
                 RedirectStandardError = true,
+                RedirectStandardInput = input != null,
             };
             using Process process = Process.Start(info);
+            if (input != null)
+            {
+                process.StandardInput.Write(input);
+                process.StandardInput.Close();
+            }
             var error = process.StandardError.ReadToEndAsync();
             string output = process.StandardOutput.ReadToEnd();
             process.WaitForExit();

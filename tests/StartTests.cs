@@ -37,6 +37,8 @@ namespace Tests
             Assert.Contains("state: Game", output);
             Assert.Contains("show: Game", output);
             Assert.DoesNotContain("Exception", output);
+            using var piped = new Host();
+            Assert.Contains("state: Game", piped.Pipe("wait 3\r\ntap\r\nwait 1\r\n")); // a script with Windows line ends
         }
     }
 }

@@ -154,6 +154,7 @@ namespace Telretor.Application
 		public static void OnGemsToCounterStart() { GemsToCounterStart?.Invoke(); }
 		public static void OnGemsToCounterFinish() { GemsToCounterFinish?.Invoke(); }
 		public static void OnDeniedPurchase() { DeniedPurchase?.Invoke(); }
+		public static void OnDeniedCoinsPurchase() { DeniedCoinsPurchase?.Invoke(); }
 		public static void OnDeniedGemsPurchase() { DeniedGemsPurchase?.Invoke(); }
 		public static void OnExchangeScreenRequest(int neededCoins) { ExchangeScreenRequest?.Invoke(neededCoins); }
 
@@ -189,6 +190,7 @@ namespace Telretor.Application
 		public static void OnStoreCellInfoUpdateRequest(int cellIndex) { StoreCellInfoUpdateRequest?.Invoke(cellIndex); }
 		public static void OnStoreCellUnlocked(int cellIndex) { StoreCellUnlocked?.Invoke(cellIndex); }
 		public static void OnStoreBikeBought(int cellIndex) { StoreBikeBought?.Invoke(cellIndex); }
+		public static void OnStoreBikeSold(int cellIndex) { StoreBikeSold?.Invoke(cellIndex); }
 		public static void OnStoreBikeSocialUnlock(int cellIndex) { StoreBikeSocialUnlock?.Invoke(cellIndex); }
 		public static void OnStoreBikePresetAdded(int cellIndex) { StoreBikePresetAdded?.Invoke(cellIndex); }
 		public static void OnStoreBikeForGameSelected(int cellIndex) { StoreBikeForGameSelected?.Invoke(cellIndex); }

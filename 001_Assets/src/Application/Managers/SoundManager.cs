@@ -135,7 +135,7 @@ namespace Telretor.Application.Managers
 
         public static void OnSoundEnabled()
         {
-            Sound.Play(SettingsManager.sound.city, true);
+            cityDefault = Sound.Play(SettingsManager.sound.city, true);
         }
 
         public static void OnStateChanged()
@@ -501,7 +501,7 @@ namespace Telretor.Application.Managers
 
             moveTexture = Sound.Play(moveTextureRef, true);
             moveTexture?.SetVolume(moveTextureRef.volume * (lastSwitchDelay / inOutTime));
-            moveTexture?.Sequence(moveTexture.Volume(inOutTime, moveTextureRef.volume * 5));
+            moveTexture?.Sequence(moveTexture.Volume(inOutTime, moveTextureRef.volume));
             moveTexture?.Sequence(moveTexture.Finish(() =>
             {
                 moveTexture.SetVolume(moveTextureRef.volume * Time.timeScale);

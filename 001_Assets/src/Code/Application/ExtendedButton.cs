@@ -39,14 +39,20 @@ public class ExtendedButton : Button
         {
              ButtonUp();
         }
+
+        isOverButton = false;
     }
 
     protected override void OnPointerExit()
     {
         base.OnPointerExit();
 
+        if (isOverButton)
+        {
+            ButtonUp();
+        }
+
         isOverButton = false;
-        ButtonUp();
     }
 
     protected virtual void ButtonDown()

@@ -43,7 +43,7 @@ public class UpgradeButton : StripButton
             (
 				Scale(0.2f, 1.1f).SetEase(Ease.OutQuad),
 				Scale(0.3f, 1.0f).SetEase(Ease.InOutQuad)
-            );
+            ).SetId("button.scale");
 		}
 		else
 		{
@@ -62,7 +62,7 @@ public class UpgradeButton : StripButton
         Sequence
         (
             Scale(0.1f, 0.9f).SetEase(Ease.InOutQuad)
-        );
+        ).SetId("button.scale");
 
 		if (isAvailability)
 		{

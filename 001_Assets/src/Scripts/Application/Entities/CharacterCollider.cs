@@ -21,6 +21,14 @@ public class CharacterCollider : Entity, IPoolable
 		Events.FinishState += OnFinishState;
 	}
 
+	public override void Unsubscribe()
+	{
+		base.Unsubscribe();
+
+		Events.GameState   -= OnGameState;
+		Events.FinishState -= OnFinishState;
+	}
+
 	protected void CharacterSubscribe()
 	{
 		character.stateCrash += OnStateCrash;
@@ -43,6 +51,9 @@ public class CharacterCollider : Entity, IPoolable
 
 	public void BindToCharacter(Character character)
 	{
+		if (this.character != null)
+			this.character.stateCrash -= OnStateCrash;
+
 		this.character = character;
 
 		CharacterSubscribe();

@@ -128,6 +128,8 @@ namespace Telretor.Presentations
         {
             if (isCreated == false)
             {
+                Create(true);
+
                 OnStartShowing();
                 OnFinishShowing();
             }

@@ -13,27 +13,27 @@ namespace Telretor
         
         public static long NowMilliseconds()
         {
-            return (long) (DateTime.Now - new DateTime(1970, 1, 1)).TotalMilliseconds;
+            return (long) (DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds;
         }
 
         public static int NowSeconds()
         {
-            return (int) (DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds;
+            return (int) (DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
         }
 
         public static int NowMinutes()
         {
-            return (int) (DateTime.Now - new DateTime(1970, 1, 1)).TotalMinutes;
+            return (int) (DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMinutes;
         }
 
         public static int NowHours()
         {
-            return (int) (DateTime.Now - new DateTime(1970, 1, 1)).TotalHours;
+            return (int) (DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalHours;
         }
 
         public static int NowDays()
         {
-            return (int) (DateTime.Now - new DateTime(1970, 1, 1)).TotalDays;
+            return (int) (DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalDays;
         }
 
         public static int Milliseconds(int count = 1)

@@ -136,7 +136,7 @@ namespace Telretor.Platform
                     if (s == Telretor.Settings.Settings.DisplaySettings.Display)
                     {
                         counters.square++;
-                        if (counters.square == Settings.settings.square.frequency - 1)
+                        if (counters.square >= Settings.settings.square.frequency - 1)
                             Fetch(Type.Square);
                         if (counters.square >= Settings.settings.square.frequency)
                             if (Available(Type.Square))
@@ -251,8 +251,6 @@ namespace Telretor.Platform
         private static void OnPromotionHidden()
         {
             OnAdHidden(Type.Promotion);
-            
-            Events.OnApplicationResumed();
         }
         
         private static void OnPromotionFailed()
@@ -649,7 +647,7 @@ namespace Telretor.Platform
         private static void ShowVideo()
         {
             Telretor.Settings.Settings.DisplaySettings d = Settings.settings.incentivized.display;
-            switch (d) { case Telretor.Settings.Settings.DisplaySettings.Display: provider.ShowIncentivized(); break; }
+            switch (d) { case Telretor.Settings.Settings.DisplaySettings.Display: provider.ShowVideo(); break; }
         }
         
         #endregion

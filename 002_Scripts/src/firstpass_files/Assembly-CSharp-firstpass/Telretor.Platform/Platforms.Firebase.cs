@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using Firebase.Extensions;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -53,10 +54,10 @@ namespace Telretor.Platform
                         switch (System.Type.GetTypeCode(field.FieldType))
                         {
                             case TypeCode.Int16: case TypeCode.Int32: case TypeCode.Int64:
-                                try { field.SetValue(value, GetValueInteger(field.Name)); } catch (System.Exception e) {}
+                                try { field.SetValue(value, Convert.ChangeType(GetValueInteger(field.Name), field.FieldType)); } catch (System.Exception e) {}
                                 break;
                             case TypeCode.Single: case TypeCode.Decimal:
-                                try { field.SetValue(value, GetValueDouble(field.Name)); } catch (System.Exception e) {}
+                                try { field.SetValue(value, Convert.ChangeType(GetValueDouble(field.Name), field.FieldType)); } catch (System.Exception e) {}
                                 break;
                             case TypeCode.Boolean:
                                 try { field.SetValue(value, GetValueBoolean(field.Name)); } catch (System.Exception e) {}
@@ -83,9 +84,9 @@ namespace Telretor.Platform
             
             public static void Update(System.Action action = null)
             {
-                global::Firebase.RemoteConfig.FirebaseRemoteConfig.FetchAsync(System.TimeSpan.Zero).ContinueWith(state =>
+                global::Firebase.RemoteConfig.FirebaseRemoteConfig.FetchAsync(System.TimeSpan.Zero).ContinueWithOnMainThread(state =>
                 {
-                    if (state.IsCompleted)
+                    if (state.IsCompletedSuccessfully)
                     {
                         global::Firebase.RemoteConfig.FirebaseRemoteConfig.ActivateFetched();                
                         action?.Invoke();                        

@@ -8,6 +8,7 @@ namespace Telretor.Platform
         private int promotion;
         private int interstitial;
         private int incentivized;
+        private int video;
 
         public override bool IsPromotionAvailable() { return Settings.development.promotionAvailable; }
         public override bool IsInterstitialAvailable() { return Settings.development.interstitialAvailable; }
@@ -22,6 +23,8 @@ namespace Telretor.Platform
         public override void FetchVideo() { Log(); }
         public override void ShowSquare(double x, double y) { Log(); }
         public override void ShowBanner() { Log(); }
+        public override void HideSquare() { Log(); }
+        public override void HideBanner() { Log(); }
 
         public override void ShowPromotion()
         {
@@ -47,6 +50,12 @@ namespace Telretor.Platform
         {
             Log();
             Show(Ad.Type.Incentivized, Next(Settings.development.incentivized, ref incentivized));
+        }
+
+        public override void ShowVideo()
+        {
+            Log();
+            Show(Ad.Type.Video, Next(Settings.development.video, ref video));
         }
 
         private static void Show(Ad.Type type, Ad.Result result)

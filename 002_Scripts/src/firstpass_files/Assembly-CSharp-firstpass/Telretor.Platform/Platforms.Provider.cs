@@ -24,6 +24,7 @@ namespace Telretor
         public virtual void ShowBanner() { }
         public virtual void ShowInterstitial() { }
         public virtual void ShowIncentivized() { }
+        public virtual void ShowVideo() { }
 
         #endregion
 

@@ -21,7 +21,7 @@ namespace Telretor.Application.Entities
             SetPosition(defaultPosition);
             SetRotation(defaultRotation);
 
-            SetKinematic(false);
+            SetKinematic(true);
         }
 
         private void OnCollisionEnter(Collision collision)

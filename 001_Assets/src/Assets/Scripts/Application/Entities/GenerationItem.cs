@@ -22,6 +22,7 @@ namespace Telretor.Application.Entities
         protected virtual void CalculateBounds()
         {
             var renderers = GetComponentsInChildren<Renderer>();
+            if (renderers.Length > 0) bounds = renderers[0].bounds;
             foreach (Renderer renderer in renderers)
             {
                 bounds.Encapsulate(renderer.bounds);

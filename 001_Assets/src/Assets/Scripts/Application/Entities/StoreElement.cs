@@ -147,7 +147,6 @@ namespace Telretor.Application.Entities
         {
             if (ItemsManager.GetBikeCellData(bikeCellIndex).lockedType == ItemsManager.BikeCell.LockedType.Instagram)
             {
-                Events.OnStoreBikeSocialUnlock(bikeCellIndex);
                 UnlockNewBikeAsSocial();
             }
         }
@@ -156,7 +155,6 @@ namespace Telretor.Application.Entities
         {
             if (ItemsManager.GetBikeCellData(bikeCellIndex).lockedType == ItemsManager.BikeCell.LockedType.Twitter)
             {
-                Events.OnStoreBikeSocialUnlock(bikeCellIndex);
                 UnlockNewBikeAsSocial();
             }
         }
@@ -165,7 +163,6 @@ namespace Telretor.Application.Entities
         {
             if (ItemsManager.GetBikeCellData(bikeCellIndex).lockedType == ItemsManager.BikeCell.LockedType.Facebook)
             {
-                Events.OnStoreBikeSocialUnlock(bikeCellIndex);
                 UnlockNewBikeAsSocial();
             }
         }

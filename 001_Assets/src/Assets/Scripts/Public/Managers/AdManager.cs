@@ -55,7 +55,7 @@ namespace Telretor.Application.Managers {
         }
 
         private static void OnAdSquareHideRequest() {
-            Ad.Hide(Ad.Type.Banner);
+            Ad.Hide(Ad.Type.Square);
         }
     }
 }

@@ -19,6 +19,17 @@ namespace Telretor.Application.Screens {
             Events.TutorialFlipHintHideRequest += OnTutorialFlipHintHideRequest;
         }
 
+        public override void Unsubscribe() {
+            base.Unsubscribe();
+
+            Events.TutorialReleaseHintShowRequest -= OnTutorialReleaseHintShowRequest;
+            Events.TutorialReleaseHintHideRequest -= OnTutorialReleaseHintHideRequest;
+            Events.TutorialDragHintShowRequest -= OnTutorialDragHintShowRequest;
+            Events.TutorialDragHintHideRequest -= OnTutorialDragHintHideRequest;
+            Events.TutorialFlipHintShowRequest -= OnTutorialFlipHintShowRequest;
+            Events.TutorialFlipHintHideRequest -= OnTutorialFlipHintHideRequest;
+        }
+
         protected override void OnStartShowing() {
             SetFade(0f);
             StopTween(fadeSequenceName);

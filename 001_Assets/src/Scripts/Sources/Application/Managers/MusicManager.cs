@@ -68,7 +68,7 @@ namespace Telretor.Application.Managers
 				music?.Stop();
 				music = Music.Play(newTheme, true);
 				music?.SetVolume(0.0);
-				music?.Sequence(music.Volume((double)SettingsManager.music.themeChangeFadeDuration, newTheme.volume));
+				music?.Sequence(music.Volume((double)SettingsManager.music.themeChangeFadeDuration, newTheme.volume)).SetId(musicChangeTweenName);
 			})).SetId(musicChangeTweenName);
 		}
 	}

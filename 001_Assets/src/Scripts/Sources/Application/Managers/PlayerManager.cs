@@ -128,7 +128,7 @@ namespace Telretor.Application.Managers
 			camera.MoveToward(spawnPoint.z + 5f, () =>
 			{
 
-				RaycastHit[] hits = Physics.BoxCastAll(spawnPoint, spawnExtend * 2f, Vector3.zero,
+				RaycastHit[] hits = Physics.BoxCastAll(spawnPoint, spawnExtend * 2f, Vector3.forward,
 						Quaternion.identity, 0.5f, LayerMask.GetMask("Box"));
 
 				foreach (var hit in hits)

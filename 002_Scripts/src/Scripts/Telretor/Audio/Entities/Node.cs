@@ -20,7 +20,7 @@ namespace Telretor.Audio.Entities
 
             if (loop == false)
             {
-                Sequence(Delay(reference.clip.length, Destroy));
+                Sequence(Delay(reference.clip.length / pitch, Destroy));
             }
         }
 

@@ -64,7 +64,7 @@ namespace Telretor.Application.Entities
             {
                 if(valueDifference > 0)
                 {
-                    Events.OnMissionProgressbarStarted(duration);
+                    Events.OnMissionProgressbarStarted(valueDifference / currentMission.reachValue);
                 }
             }),
                      progressBarCurrent.Value(duration, currentMission.lastShownValue, currentMission.currentValue, x => { progressBarCurrent.SetProgress(x / currentMission.reachValue); }).SetEase(Ease.InSine));

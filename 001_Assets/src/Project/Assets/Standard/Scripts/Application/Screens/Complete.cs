@@ -25,6 +25,15 @@ namespace Telretor.Application.Screens
             Events.StoreState += OnStoreState;
         }
 
+        public override void Unsubscribe()
+        {
+            base.Unsubscribe();
+            Events.FinishState -= OnFinishState;
+            Events.MenuState -= OnMenuState;
+            Events.SettingsState -= OnSettingsState;
+            Events.StoreState -= OnStoreState;
+        }
+
         protected override void OnStartShowing()
         {
             base.OnStartShowing();

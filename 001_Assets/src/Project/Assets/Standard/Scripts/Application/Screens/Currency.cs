@@ -233,6 +233,7 @@ namespace Telretor.Application.Screens
             {
                 if (prevCoinsCount != (int)v && !soundDelay)
                 {
+                    prevCoinsCount = (int)v;
                     soundDelay = true;
                     Sequence(Delay(0.02F, () =>
                     {
@@ -260,6 +261,7 @@ namespace Telretor.Application.Screens
             {
                 if (prevGemsCount != (int)v && !soundDelay)
                 {
+                    prevGemsCount = (int)v;
                     soundDelay = true;
                     Sequence(Delay(0.02F, () =>
                     {
