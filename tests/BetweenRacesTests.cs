@@ -12,7 +12,7 @@ using State = Telretor.Application.Managers.StatesManager.State;
 
 namespace Tests
 {
-    // Issue 6: settings, pause, rate-us and saved progress between races.
+    // Settings, pause, rate-us and saved progress between races.
     public class BetweenRacesTests
     {
         // What the game saves once the tutorial is done.
@@ -106,7 +106,7 @@ namespace Tests
         }
     }
 
-    // The rules the jobs rest on, in-process.
+    // The rules these runs rest on, in-process.
     public class BetweenRacesRuleTests : IDisposable
     {
         static int requests;

@@ -15,7 +15,7 @@ using Cell = Telretor.Application.Managers.ItemsManager.BikeCell;
 
 namespace Tests
 {
-    // Issue 7, items 4-7: missions, store, upgrades and exchange.
+    // Missions, store, upgrades and exchange.
     public class EconomyTests
     {
         static void Write(Host host, JsonObject prefs) =>

@@ -9,7 +9,7 @@ using PlatformSettings = Telretor.Platform.Settings;
 
 namespace Tests
 {
-    // Issue 7, items 1-3: the finish of a won race, of a lost race and the gift, through the host.
+    // The finish of a won race, of a lost race and the gift, through the host.
     public class FinishTests
     {
         // Scene art: a ramp (its flip pays coins) and boost platforms that carry the rider past the bots.

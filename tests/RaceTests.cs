@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Issue 8, items 1-4: the track, riding, bots and places, the tutorial, through the host.
+    // The track, riding, bots and places, the tutorial, through the host.
     public class RaceTests
     {
         // A ramp of scene art: steps across the track from z up to 16 rises high (4.8), ending at z + 16.

@@ -13,7 +13,7 @@ using SettingsScreen = Telretor.Application.Screens.Settings;
 
 namespace Tests
 {
-    // Issue 8, items 5-7: sound, music and mixer; ads; analytics.
+    // Sound, music and mixer; ads; analytics.
     public class SoundAdsTests : System.IDisposable
     {
         private readonly string data = Application.persistentDataPath;

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Issue 5: the start through the host program.
+    // The start through the host program.
     public class StartTests
     {
         [Fact]

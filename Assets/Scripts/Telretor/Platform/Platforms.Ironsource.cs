@@ -2,7 +2,7 @@ using System.Runtime.CompilerServices;
 
 namespace Telretor.Platform
 {
-    // The IronSource SDK is not rebuilt: fill and results come from the Development asset; requests are printed.
+    // Stand-in for the IronSource SDK: fill and results come from the Development asset; requests are printed.
     public class Ironsource : Provider
     {
         private int promotion;

@@ -1,6 +1,6 @@
 namespace Telretor.Platform
 {
-    // The Ketchapp privacy SDK is not rebuilt: the Development asset answers.
+    // Stand-in for the Ketchapp privacy SDK: the Development asset answers.
     public static class Ketchapp
     {
         public static bool IsPrivacySettingsAvailable()

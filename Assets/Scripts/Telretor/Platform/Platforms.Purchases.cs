@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Telretor.Platform
 {
-    // The store is not rebuilt: every purchase and restore is answered unpaid (Canceled); only a test sets another answer.
+    // Stand-in for the app store: every purchase and restore is answered unpaid (Canceled); only a test sets another answer.
     public static class Purchases
     {
         public enum Result { None, Completed, Canceled }

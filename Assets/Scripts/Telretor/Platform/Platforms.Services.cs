@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Telretor.Platform
 {
-    // Game services are not rebuilt: the Development asset answers.
+    // Stand-in for the game services: the Development asset answers.
     public static class Services
     {
         public enum Result { None, Succeed, Failed }

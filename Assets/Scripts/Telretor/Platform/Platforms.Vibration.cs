@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Telretor.Platform
 {
-    // The device motor is not rebuilt: the Development asset tells whether it exists.
+    // Stand-in for the device motor: the Development asset tells whether it exists.
     public static class Vibration
     {
         public static void Vibrate(Telretor.Vibration.Style style)
