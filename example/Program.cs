@@ -45,7 +45,7 @@ if (script == null || script.All(string.IsNullOrWhiteSpace)) script = defaultSce
 
 Telretor.Application.Events.StateChanged += () => Console.WriteLine($"state: {StatesManager.currentState}");
 Telretor.Events.ScreenFinishShowing += screen => Console.WriteLine($"show: {screen.GetType().Name}");
-Telretor.Events.ScreenFinishHidding += screen => Console.WriteLine($"hide: {screen.GetType().Name}");
+Telretor.Events.ScreenFinishHiding += screen => Console.WriteLine($"hide: {screen.GetType().Name}");
 
 if (script.Any(line => line.Split('#')[0].Trim() == "ground")) Ground();
 new GameObject("Main").AddComponent<Telretor.Application.Main>();

@@ -163,7 +163,7 @@ namespace Telretor.Application
 		#region Store
 
 		public static event Action<Transform> StoreShowed;
-		public static event Action StoreUpdateReqest;
+		public static event Action StoreUpdateRequest;
 		public static event Action<int> StoreCellViewSelected;
 		public static event Action<int> StoreCellInfoUpdateRequest;
 		public static event Action<int> StoreCellUnlocked;
@@ -185,7 +185,7 @@ namespace Telretor.Application
 		public static event Action BikeUnlockAnimationEnd;
 
 		public static void OnStoreShowed(Transform cameraTransform) { StoreShowed?.Invoke(cameraTransform); }
-		public static void OnStoreUpdateReqest() { StoreUpdateReqest?.Invoke(); }
+		public static void OnStoreUpdateRequest() { StoreUpdateRequest?.Invoke(); }
 		public static void OnStoreCellViewSelected(int cellIndex) { StoreCellViewSelected?.Invoke(cellIndex); }
 		public static void OnStoreCellInfoUpdateRequest(int cellIndex) { StoreCellInfoUpdateRequest?.Invoke(cellIndex); }
 		public static void OnStoreCellUnlocked(int cellIndex) { StoreCellUnlocked?.Invoke(cellIndex); }

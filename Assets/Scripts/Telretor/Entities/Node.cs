@@ -128,9 +128,9 @@ namespace Telretor.Entities
             return 0;
         }
 
-        public virtual void SetParent(Node parent, bool transform = false)
+        public virtual void SetParent(Node parent, bool worldPositionStays = false)
         {
-            this.transform.SetParent(parent.transform, transform);
+            transform.SetParent(parent.transform, worldPositionStays);
         }
 
         public Node GetParent()

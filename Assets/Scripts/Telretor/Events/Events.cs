@@ -126,16 +126,16 @@ namespace Telretor
         #region Screens
 
         public static event Action<Screens.Screen> ScreenStartShowing;
-        public static event Action<Screens.Screen> ScreenStartHidding;
+        public static event Action<Screens.Screen> ScreenStartHiding;
         public static event Action<Screens.Screen> ScreenFinishShowing;
-        public static event Action<Screens.Screen> ScreenFinishHidding;
+        public static event Action<Screens.Screen> ScreenFinishHiding;
         public static event Action<string> ScreenShowed;
         public static event Action<string> ScreenHidden;
 
         public static void OnScreenStartShowing(Screens.Screen screen) { ScreenStartShowing?.Invoke(screen); }
-        public static void OnScreenStartHidding(Screens.Screen screen) { ScreenStartHidding?.Invoke(screen); }
+        public static void OnScreenStartHiding(Screens.Screen screen) { ScreenStartHiding?.Invoke(screen); }
         public static void OnScreenFinishShowing(Screens.Screen screen) { ScreenFinishShowing?.Invoke(screen); }
-        public static void OnScreenFinishHidding(Screens.Screen screen) { ScreenFinishHidding?.Invoke(screen); }
+        public static void OnScreenFinishHiding(Screens.Screen screen) { ScreenFinishHiding?.Invoke(screen); }
 
         public static void OnScreenShowed(string name)
         {
@@ -151,16 +151,16 @@ namespace Telretor
         #region Popups
 
         public static event Action<Popups.Popup> PopupStartShowing;
-        public static event Action<Popups.Popup> PopupStartHidding;
+        public static event Action<Popups.Popup> PopupStartHiding;
         public static event Action<Popups.Popup> PopupFinishShowing;
-        public static event Action<Popups.Popup> PopupFinishHidding;
+        public static event Action<Popups.Popup> PopupFinishHiding;
         public static event Action<string> PopupShowed;
         public static event Action<string> PopupHidden;
 
         public static void OnPopupStartShowing(Popups.Popup popup) { PopupStartShowing?.Invoke(popup); }
-        public static void OnPopupStartHidding(Popups.Popup popup) { PopupStartHidding?.Invoke(popup); }
+        public static void OnPopupStartHiding(Popups.Popup popup) { PopupStartHiding?.Invoke(popup); }
         public static void OnPopupFinishShowing(Popups.Popup popup) { PopupFinishShowing?.Invoke(popup); }
-        public static void OnPopupFinishHidding(Popups.Popup popup) { PopupFinishHidding?.Invoke(popup); }
+        public static void OnPopupFinishHiding(Popups.Popup popup) { PopupFinishHiding?.Invoke(popup); }
 
         public static void OnPopupShowed(string name)
         {

@@ -84,9 +84,9 @@ namespace Telretor.Platform
             
             public static void Update(System.Action action = null)
             {
-                global::Firebase.RemoteConfig.FirebaseRemoteConfig.FetchAsync(System.TimeSpan.Zero).ContinueWithOnMainThread(state =>
+                global::Firebase.RemoteConfig.FirebaseRemoteConfig.FetchAsync(System.TimeSpan.Zero).ContinueWithOnMainThread(task =>
                 {
-                    if (state.IsCompletedSuccessfully)
+                    if (task.IsCompletedSuccessfully)
                     {
                         global::Firebase.RemoteConfig.FirebaseRemoteConfig.ActivateFetched();                
                         action?.Invoke();                        

@@ -17,7 +17,7 @@ namespace Telretor.Popups
         {
             base.OnStartHiding();
 
-            Events.OnPopupStartHidding(this);
+            Events.OnPopupStartHiding(this);
         }
 
         protected override void OnFinishShowing()
@@ -36,7 +36,7 @@ namespace Telretor.Popups
         {
             base.OnFinishHiding();
 
-            Events.OnPopupFinishHidding(this);
+            Events.OnPopupFinishHiding(this);
 
             if (disableAnalyticsEvents == false)
             {

@@ -149,7 +149,7 @@ namespace Telretor.Presentations
 
         protected virtual void OnStartShowing()
         {
-            СollectInteractableButtons();
+            CollectInteractableButtons();
 
             if (shouldLockContentOnStartShowing && contentLocked == false)
             {
@@ -214,7 +214,7 @@ namespace Telretor.Presentations
             }
         }
 
-        protected virtual void СollectInteractableButtons()
+        protected virtual void CollectInteractableButtons()
         {
             ClearInteractableButtons();
 

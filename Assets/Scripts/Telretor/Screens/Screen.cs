@@ -13,7 +13,7 @@ namespace Telretor.Screens
         {
             base.OnStartHiding();
 
-            Events.OnScreenStartHidding(this);
+            Events.OnScreenStartHiding(this);
         }
 
         protected override void OnFinishShowing()
@@ -32,7 +32,7 @@ namespace Telretor.Screens
         {
             base.OnFinishHiding();
 
-            Events.OnScreenFinishHidding(this);
+            Events.OnScreenFinishHiding(this);
             
             if (disableAnalyticsEvents == false)
             {

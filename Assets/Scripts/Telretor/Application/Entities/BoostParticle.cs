@@ -89,9 +89,9 @@ namespace Telretor.Application.Entities
         }
 
 
-        protected void OnPlayerLanded(bool perfect, int flippes)
+        protected void OnPlayerLanded(bool perfect, int flips)
         {
-            if (perfect && flippes > 0)
+            if (perfect && flips > 0)
             {
                 Play();
             }

@@ -59,7 +59,7 @@ namespace Telretor.Application.Entities
 		protected bool isMoved;
 		protected bool isGrounded;
 		protected bool isNearGround;
-		protected bool isFirstGroundToching;
+		protected bool isFirstGroundTouching;
 		#endregion
 		#region /// Interpolation variables
 		protected float currentFlipInterpolation;
@@ -298,7 +298,7 @@ namespace Telretor.Application.Entities
 			flipCount = 0;
 			verticalVelocity = 0f;
 			isGrounded = false;
-			isFirstGroundToching = false;
+			isFirstGroundTouching = false;
 			currentFlipInterpolation = 0f;
 			DestroyTrail();
 			gravityCurrent = gravityMax / 2f;
@@ -311,7 +311,7 @@ namespace Telretor.Application.Entities
 		}
 		protected virtual void OnFirstGroundTouching()
 		{
-			isFirstGroundToching = true;
+			isFirstGroundTouching = true;
 		}
 
 		public virtual float GetVerticalVelocity()
@@ -381,7 +381,7 @@ namespace Telretor.Application.Entities
 			StopTweens();
 			verticalVelocity = 0f;
 			isGrounded = true;
-			isFirstGroundToching = true;
+			isFirstGroundTouching = true;
 			ResetPhysics();
 			ResetTrail();
 			ResetSpeed();
@@ -467,7 +467,7 @@ namespace Telretor.Application.Entities
 					}
 					else
 					{
-						if (IsAnyPointsGrounded() && !isFirstGroundToching)
+						if (IsAnyPointsGrounded() && !isFirstGroundTouching)
 							OnFirstGroundTouching();
 						if (IsPointsGrounded())
 							OnGrounded();
@@ -832,8 +832,8 @@ namespace Telretor.Application.Entities
 				case StatesManager.State.Finish:
 					StopMoveTweens();
 					isMoved = true;
-					float pt = accelerationTime * (1f - currentRegularSpeed / speedRegularMax);
-					Sequence(Value(pt, currentRegularSpeed, speedRegularMax, v => currentRegularSpeed = v)
+					float remainingAccelerationTime = accelerationTime * (1f - currentRegularSpeed / speedRegularMax);
+					Sequence(Value(remainingAccelerationTime, currentRegularSpeed, speedRegularMax, v => currentRegularSpeed = v)
 						.SetEase(Ease.InSine), Name(startMoveTweenName));
 					break;
 			}

@@ -56,11 +56,11 @@ namespace Telretor.Application.Entities
                 RotateBy(0.2f, 0, 1980 - GetRotationY(), 0).SetEase(Ease.OutSine)
                 );
 
-            ChangeAlpfa(1);
+            ChangeAlpha(1);
             Sequence(
                 Value(moveUpTime, 1, 0, (x) =>
                 {
-                    ChangeAlpfa(x);
+                    ChangeAlpha(x);
                 }
 
                     )
@@ -73,7 +73,7 @@ namespace Telretor.Application.Entities
                 );
         }
 
-        public void ChangeAlpfa(float alpha)
+        public void ChangeAlpha(float alpha)
         {
             Color clr = new Color(1, 1, 1, alpha);
 

@@ -46,9 +46,9 @@ namespace Telretor.Application.Entities
             Events.OnPointerMove(delta);
         }
 
-        public override void SetParent(Node parent,bool transform = false)
+        public override void SetParent(Node parent,bool worldPositionStays = false)
         {
-            base.SetParent(parent,transform);
+            base.SetParent(parent,worldPositionStays);
             base.transform.SetSiblingIndex(0);
         }
     }

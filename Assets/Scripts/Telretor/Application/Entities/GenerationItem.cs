@@ -36,17 +36,17 @@ namespace Telretor.Application.Entities
 
         public virtual void Combine()
         {
-            var meshes = GetComponentsInChildren<Renderer>();
+            var renderers = GetComponentsInChildren<Renderer>();
             System.Collections.Generic.List<GameObject> meshesToCombine = new System.Collections.Generic.List<GameObject>();
 
-            foreach (var mesh in meshes)
+            foreach (var renderer in renderers)
             {
                 if (
-                    mesh.gameObject.layer != LayerMask.NameToLayer("Box") &&
-                    mesh.gameObject.layer != LayerMask.NameToLayer("Pickups")
+                    renderer.gameObject.layer != LayerMask.NameToLayer("Box") &&
+                    renderer.gameObject.layer != LayerMask.NameToLayer("Pickups")
                     )
                 {
-                    meshesToCombine.Add(mesh.gameObject);
+                    meshesToCombine.Add(renderer.gameObject);
                 }
             }
 

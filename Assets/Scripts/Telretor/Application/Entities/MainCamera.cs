@@ -27,7 +27,7 @@ namespace Telretor.Application.Entities
         protected Vector3 cameraGamePos = new Vector3(1f, 4.5f, -5f);
         protected Vector3 cameraFinishPos = new Vector3(1.85f, 3f, -2.1f);
 
-        protected bool isAllowCameraRotaion;
+        protected bool isAllowCameraRotation;
         protected bool isFollowPlayer;
 
         private Player player
@@ -92,7 +92,7 @@ namespace Telretor.Application.Entities
         {
             DisableStoreDrawing();
             StopTweens();
-            isAllowCameraRotaion = false;
+            isAllowCameraRotation = false;
             isFollowPlayer = true;
             component.StopTweens();
             component.SetField(fieldDefault);
@@ -152,14 +152,14 @@ namespace Telretor.Application.Entities
 
                 component.Sequence(
                     component.Rotate(2, (cameraGameRot + new Vector3(player.transform.position.y * -1, 0, 0))).SetEase(Ease.InOutSine),
-                    component.Finish(() => { isAllowCameraRotaion = true; })
+                    component.Finish(() => { isAllowCameraRotation = true; })
                     );
             }
         }
 
         protected virtual void OnPlayerFinished()
         {
-            isAllowCameraRotaion = false;
+            isAllowCameraRotation = false;
 
             component.Sequence(
                 component.Move(1, cameraFinishPos).SetEase(Ease.InOutSine)                 
@@ -263,7 +263,7 @@ namespace Telretor.Application.Entities
                 }
 
                 UpdatePosition(target);
-                if (isAllowCameraRotaion)
+                if (isAllowCameraRotation)
                 {
                     UpdateRotation(target);
                 }

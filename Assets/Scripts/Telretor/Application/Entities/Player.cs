@@ -51,7 +51,7 @@ public class Player : Character, IPoolable
 			}
 			else
 			{
-				StartFlipInterpotalionTween();
+				StartFlipInterpolationTween();
 			}
 		}
 	}
@@ -65,7 +65,7 @@ public class Player : Character, IPoolable
 			StopMove();
 		}
 
-		StopFlipInterpotalionTween();
+		StopFlipInterpolationTween();
 	}
 
 	void OnPointerMove(Vector2 delta)
@@ -265,7 +265,7 @@ public class Player : Character, IPoolable
 	{
 		base.OnGrounded();
 
-		StopFlipInterpotalionTween();
+		StopFlipInterpolationTween();
 
 		if (StatesManager.currentState == StatesManager.State.Game)
 		{
@@ -312,7 +312,7 @@ public class Player : Character, IPoolable
 
 		if (ControlManager.action)
 		{
-			StartFlipInterpotalionTween();
+			StartFlipInterpolationTween();
 		}
 
 		Events.OnPlayerFallStarted();
@@ -329,7 +329,7 @@ public class Player : Character, IPoolable
 		}
 
 		if (LevelsManager.isTutorial) {
-			StartFlipInterpotalionTween();
+			StartFlipInterpolationTween();
 		}
 	}
 
@@ -441,7 +441,7 @@ public class Player : Character, IPoolable
 		return SettingsManager.application.playerPerfectEndTime * UpgradeManager.GetFlipBoostTimeMultiplier();
 	}
 
-	protected virtual void StartFlipInterpotalionTween()
+	protected virtual void StartFlipInterpolationTween()
 	{
 		StopTween("flipInterpolation", false);
 
@@ -454,7 +454,7 @@ public class Player : Character, IPoolable
 			}));
 	}
 
-	protected virtual void StopFlipInterpotalionTween()
+	protected virtual void StopFlipInterpolationTween()
 	{
 		StopTween("flipInterpolation", false);
 
@@ -531,7 +531,7 @@ public class Player : Character, IPoolable
 		}
 	}
 
-	protected void UpdateGroundDisnace()
+	protected void UpdateGroundDistance()
 	{
 		Ray ray = new Ray(transform.position + new Vector3(0, 0.5f), Vector3.down);
 		float maxDistance = 3f;
@@ -574,7 +574,7 @@ public class Player : Character, IPoolable
 				{
 					case State.Start:
 					case State.Normal:
-						UpdateGroundDisnace();
+						UpdateGroundDistance();
 						UpdateFlip();
 						break;
 				}

@@ -65,7 +65,7 @@ public class PlayerBike : Bike
 		isPerfectBoost = false;
 	}
 
-	protected virtual void OnPlayerLanded(bool perfect, int flippes)
+	protected virtual void OnPlayerLanded(bool perfect, int flips)
 	{
 		if (character.GetState() != Character.State.Crash)
 		{

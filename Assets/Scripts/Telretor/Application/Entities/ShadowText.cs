@@ -6,10 +6,10 @@
     {
         public Text frontText;
 
-        public override void SetText(string parameter)
+        public override void SetText(string text)
         {
-            base.SetText(parameter);
-            frontText.SetText(parameter);
+            base.SetText(text);
+            frontText.SetText(text);
         }
 
         public void SetFontSize(int size)

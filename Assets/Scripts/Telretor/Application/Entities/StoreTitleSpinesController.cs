@@ -9,8 +9,8 @@ namespace Telretor.Application.Entities {
         public Spine[] downSpines;
         public Spine lineSpine;
 
-        Rarity topRatity;
-        Rarity downRatity;
+        Rarity topRarity;
+        Rarity downRarity;
 
         protected override void OnEnable () {
             base.OnEnable ();
@@ -39,12 +39,12 @@ namespace Telretor.Application.Entities {
         }
 
         void OnStoreTopTitleChanged (Rarity rarity) {
-            topRatity = rarity;
+            topRarity = rarity;
             ChangeSpines ();
         }
 
         void OnStoreDownTitleChanged (Rarity rarity) {
-            downRatity = rarity;
+            downRarity = rarity;
             ChangeSpines ();
         }
 
@@ -70,7 +70,7 @@ namespace Telretor.Application.Entities {
                 spine.StopAnimations ();
                 spine.Reset ();
 
-                if (i == (int)topRatity) {
+                if (i == (int)topRarity) {
                     spine.StartAnimation ("Idle", true);
                 }
             }
@@ -83,7 +83,7 @@ namespace Telretor.Application.Entities {
                 spine.StopAnimations ();
                 spine.Reset ();
 
-                if (i == (int)downRatity) {
+                if (i == (int)downRarity) {
                     spine.StartAnimation ("Idle", true);
                 }
             }

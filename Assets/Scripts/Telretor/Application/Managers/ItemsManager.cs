@@ -106,7 +106,7 @@ namespace Telretor.Application.Managers
 			SetCellBike(cellIndex, bikeData);
 			Events.OnStoreCellViewSelected(cellIndex);
 			Events.OnStoreBikePresetAdded(cellIndex);
-			Events.OnStoreUpdateReqest();
+			Events.OnStoreUpdateRequest();
 		}
 
 		public static BikeCell GetBikeCellData(int cellIndex)

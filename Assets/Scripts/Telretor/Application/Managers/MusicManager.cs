@@ -18,7 +18,7 @@ namespace Telretor.Application.Managers
 		{
 			Telretor.Events.MusicEnabled += OnMusicEnabled;
 			Application.Events.StoreState += OnStoreState;
-			Application.Events.StateChanged += OnStateChaged;
+			Application.Events.StateChanged += OnStateChanged;
 		}
 
 		private static void Unsubscribe() { }
@@ -33,7 +33,7 @@ namespace Telretor.Application.Managers
 			PlayStoreMusic();
 		}
 
-		private static void OnStateChaged()
+		private static void OnStateChanged()
 		{
 			if (StatesManager.previousState == StatesManager.State.Store)
 			{

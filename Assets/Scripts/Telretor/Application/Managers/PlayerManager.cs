@@ -109,12 +109,12 @@ namespace Telretor.Application.Managers
 			Vector3 position = camera.GetPosition();
 
 			Vector3 spawnPoint = Vector3.forward * (position.z - 5f);
-			Vector3 spawnExtend = new Vector3(4f, 3f, 4f);
+			Vector3 spawnExtents = new Vector3(4f, 3f, 4f);
 
 			bool findFreePoint = true;
 			do
 			{
-				findFreePoint = !Physics.CheckBox(spawnPoint, spawnExtend, Quaternion.identity,
+				findFreePoint = !Physics.CheckBox(spawnPoint, spawnExtents, Quaternion.identity,
 						LayerMask.GetMask("BoostPlatform", "Trampoline"));
 
 				if (!findFreePoint)
@@ -128,7 +128,7 @@ namespace Telretor.Application.Managers
 			camera.MoveToward(spawnPoint.z + 5f, () =>
 			{
 
-				RaycastHit[] hits = Physics.BoxCastAll(spawnPoint, spawnExtend * 2f, Vector3.forward,
+				RaycastHit[] hits = Physics.BoxCastAll(spawnPoint, spawnExtents * 2f, Vector3.forward,
 						Quaternion.identity, 0.5f, LayerMask.GetMask("Box"));
 
 				foreach (var hit in hits)

@@ -18,10 +18,10 @@ namespace Telretor.Application.Managers
 		private static void OnFinishState()
 		{
 			var rateUsValue = CounterManager.values.ratingSet;
-			var isPreviousSettingsState = StatesManager.previousState != StatesManager.State.Settings;
+			var isNotFromSettings = StatesManager.previousState != StatesManager.State.Settings;
 			var gameCondition = CounterManager.values.gamesCount % 5 == 0 && CounterManager.values.level > 2;
 
-			if (!rateUsValue && isPreviousSettingsState && gameCondition)
+			if (!rateUsValue && isNotFromSettings && gameCondition)
 			{
 				ShowRateUsPopup();
 			}

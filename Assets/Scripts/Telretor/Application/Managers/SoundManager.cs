@@ -57,7 +57,7 @@ namespace Telretor.Application.Managers
             Telretor.Events.ApplicationStarted += OnApplicationStarted;
             Events.SensitivityScrollbarValueChanged += OnSensitivityScrollbarValueChanged;
             Telretor.Events.ScreenStartShowing += OnScreenStartShowing;
-            Telretor.Events.ScreenStartHidding += OnScreenStartHidding;
+            Telretor.Events.ScreenStartHiding += OnScreenStartHiding;
 
             Events.DefaultButtonPointerDown += OnDefaultButtonPointerDown;
             Events.DefaultButtonPointerUp += OnDefaultButtonPointerUp;
@@ -200,7 +200,7 @@ namespace Telretor.Application.Managers
             }
         }
 
-        static void OnScreenStartHidding(Telretor.Screens.Screen screen)
+        static void OnScreenStartHiding(Telretor.Screens.Screen screen)
         {
             switch (screen)
             {
@@ -420,9 +420,9 @@ namespace Telretor.Application.Managers
                 return;
 
             bool boxSoundIsEmpty = boxTriggeredSound == null || !boxTriggeredSound.source.isPlaying;
-            bool boxSoundSoundRate = Math.Probably(SettingsManager.sound.playerBoxTriggeredSoundRate);
+            bool boxSoundByChance = Math.Probably(SettingsManager.sound.playerBoxTriggeredSoundRate);
 
-            if (boxSoundIsEmpty || boxSoundSoundRate)
+            if (boxSoundIsEmpty || boxSoundByChance)
                 boxTriggeredSound = Sound.Play(SettingsManager.sound.playerBoxTriggered.Random()) as Telretor.Audio.Entities.Sound;
         }
 

@@ -162,14 +162,14 @@ namespace Telretor.Application.Managers
             StartTimeScale(0.5f, 1f);
         }
 
-        static void StartTimeScale(float duration, float endTime)
+        static void StartTimeScale(float duration, float endTimeScale)
         {
             DOTween.Kill(timeScaleTweenName);
             DOTween.To(v =>
             {
                 currentTimeScale = v;
                 Time.timeScale = currentTimeScale;
-            }, Time.timeScale, endTime, duration).SetUpdate(true).SetId(timeScaleTweenName);
+            }, Time.timeScale, endTimeScale, duration).SetUpdate(true).SetId(timeScaleTweenName);
         }
 
         static void SecondStep()

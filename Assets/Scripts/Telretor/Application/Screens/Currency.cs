@@ -179,11 +179,11 @@ namespace Telretor.Application.Screens
             }
         }
 
-        protected virtual void OnCoinsParticleNodeRequest(Node startPos)
+        protected virtual void OnCoinsParticleNodeRequest(Node startNode)
         {
             CoinToCounter coin = PoolsManager.CreateElement<CoinToCounter>();
             coin.SetParent(this, false);
-            coin.StartMove(startPos, coinsIcon);
+            coin.StartMove(startNode, coinsIcon);
         }
 
         protected virtual void OnGemsParticleNodeRequest(Node startNode)

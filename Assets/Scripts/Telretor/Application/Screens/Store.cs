@@ -17,7 +17,7 @@ namespace Telretor.Application.Screens {
         protected int currentCellIndex;
         private float pagesYDefaultPosition;
 
-        private float pagesYHidedPosition;
+        private float pagesYHiddenPosition;
 
         protected int cellsCountOnPage { get { return 8; } }
 
@@ -25,13 +25,13 @@ namespace Telretor.Application.Screens {
             Start();
 
             pagesYDefaultPosition = pagesScroll.GetPositionY();
-            pagesYHidedPosition = pagesYDefaultPosition - 500f;
+            pagesYHiddenPosition = pagesYDefaultPosition - 500f;
         }
 
         public override void Subscribe() {
             Events.StoreState += OnStoreState;
             Events.MenuState += OnMenuState;
-            Events.StoreUpdateReqest += OnStoreUpdateRequest;
+            Events.StoreUpdateRequest += OnStoreUpdateRequest;
             Events.StoreCellViewSelected += OnStoreCellViewSelected;
             Events.BikeUnlockAnimationStart += OnBikeUnlockAnimationStart;
             Events.BikeUnlockAnimationSkinShowed += OnBikeUnlockAnimationSkinShowed;
@@ -56,7 +56,7 @@ namespace Telretor.Application.Screens {
 
             currentCellIndex = ItemsManager.GetCurrentPlayerBikeCell().index;
 
-            Events.OnStoreUpdateReqest();
+            Events.OnStoreUpdateRequest();
 
             SetPageToCurrent(false);
         }
@@ -164,7 +164,7 @@ namespace Telretor.Application.Screens {
 
         protected virtual void AnimateShow() {
             backButton.Show();
-            pagesScroll.SetPositionY(pagesYHidedPosition);
+            pagesScroll.SetPositionY(pagesYHiddenPosition);
             pagesScroll.Sequence(
                 pagesScroll.Move(0.2f, 0f, pagesYDefaultPosition + 20f).SetEase(DG.Tweening.Ease.OutSine),
                 pagesScroll.Move(0.1f, 0f, pagesYDefaultPosition).SetEase(DG.Tweening.Ease.InSine)
@@ -175,7 +175,7 @@ namespace Telretor.Application.Screens {
             backButton.Hide();
             pagesScroll.Sequence(
                  pagesScroll.Move(0.1f, 0f, pagesYDefaultPosition + 20f).SetEase(DG.Tweening.Ease.OutSine),
-                pagesScroll.Move(0.2f, 0f, pagesYHidedPosition).SetEase(DG.Tweening.Ease.InSine)
+                pagesScroll.Move(0.2f, 0f, pagesYHiddenPosition).SetEase(DG.Tweening.Ease.InSine)
             );
         }
     }
