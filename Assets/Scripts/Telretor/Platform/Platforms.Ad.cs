@@ -76,17 +76,12 @@ namespace Telretor.Platform
 
         private static void OnApplicationStarted()
         {
-            Telretor.Settings.Settings.DisplaySettings p = Settings.settings.promotion.display;
-            if (p == Telretor.Settings.Settings.DisplaySettings.Display) Show(Type.Promotion);
-            Telretor.Settings.Settings.BannerDisplaySettings b = Settings.settings.banner.display;
-            if (b != Telretor.Settings.Settings.BannerDisplaySettings.None) Fetch(Type.Banner);
-            b = Settings.settings.banner.display;
-            if (b == Telretor.Settings.Settings.BannerDisplaySettings.OnApplicationStart)
+            if (Settings.settings.promotion.display == Telretor.Settings.Settings.DisplaySettings.Display) Show(Type.Promotion);
+            if (Settings.settings.banner.display != Telretor.Settings.Settings.BannerDisplaySettings.None) Fetch(Type.Banner);
+            if (Settings.settings.banner.display == Telretor.Settings.Settings.BannerDisplaySettings.OnApplicationStart)
                 if (counters.banner == 0) Show(Type.Banner);
-            Telretor.Settings.Settings.FetchSettings i = Settings.settings.interstitial.fetch;
-            if (i == Telretor.Settings.Settings.FetchSettings.OnAdvance) Fetch(Type.Interstitial);
-            Telretor.Settings.Settings.FetchSettings a = Settings.settings.incentivized.fetch;
-            if (a == Telretor.Settings.Settings.FetchSettings.OnAdvance) Fetch(Type.Incentivized);
+            if (Settings.settings.interstitial.fetch == Telretor.Settings.Settings.FetchSettings.OnAdvance) Fetch(Type.Interstitial);
+            if (Settings.settings.incentivized.fetch == Telretor.Settings.Settings.FetchSettings.OnAdvance) Fetch(Type.Incentivized);
         }
 
         #region State Handlers
@@ -98,8 +93,7 @@ namespace Telretor.Platform
                 case State.Enabled:
                     action.Invoke(Result.None);
 
-                    Telretor.Settings.Settings.BannerDisplaySettings b = Settings.settings.banner.display;
-                    if (b == Telretor.Settings.Settings.BannerDisplaySettings.OnMenuState)
+                    if (Settings.settings.banner.display == Telretor.Settings.Settings.BannerDisplaySettings.OnMenuState)
                         if (counters.banner == 0) Show(Type.Banner);
                         
                     break;
@@ -114,8 +108,7 @@ namespace Telretor.Platform
                 case State.Enabled:
                     action.Invoke(Result.None);
 
-                    Telretor.Settings.Settings.BannerDisplaySettings b = Settings.settings.banner.display;
-                    if (b == Telretor.Settings.Settings.BannerDisplaySettings.OnGameState)
+                    if (Settings.settings.banner.display == Telretor.Settings.Settings.BannerDisplaySettings.OnGameState)
                         if (counters.banner == 0) Show(Type.Banner);
                         
                     break;
@@ -128,12 +121,10 @@ namespace Telretor.Platform
             switch (state)
             {
                 case State.Enabled:
-                    Telretor.Settings.Settings.BannerDisplaySettings b = Settings.settings.banner.display;
-                    if (b == Telretor.Settings.Settings.BannerDisplaySettings.OnFinishState)
+                    if (Settings.settings.banner.display == Telretor.Settings.Settings.BannerDisplaySettings.OnFinishState)
                         if (counters.banner == 0) Show(Type.Banner);
 
-                    Telretor.Settings.Settings.DisplaySettings s = Settings.settings.square.display;
-                    if (s == Telretor.Settings.Settings.DisplaySettings.Display)
+                    if (Settings.settings.square.display == Telretor.Settings.Settings.DisplaySettings.Display)
                     {
                         counters.square++;
                         if (counters.square >= Settings.settings.square.frequency - 1)
@@ -147,8 +138,7 @@ namespace Telretor.Platform
                             }
                     }
 
-                    Telretor.Settings.Settings.DisplaySettings p = Settings.settings.promotion.display;
-                    if (p == Telretor.Settings.Settings.DisplaySettings.Display)
+                    if (Settings.settings.promotion.display == Telretor.Settings.Settings.DisplaySettings.Display)
                         if (counters.promotion == 0)
                             if (IsPromotionAvailable())
                             {
@@ -156,8 +146,7 @@ namespace Telretor.Platform
                                 return;
                             }
 
-                    Telretor.Settings.Settings.DisplaySettings i = Settings.settings.interstitial.display;
-                    if (i == Telretor.Settings.Settings.DisplaySettings.Display)
+                    if (Settings.settings.interstitial.display == Telretor.Settings.Settings.DisplaySettings.Display)
                     {
                         counters.interstitialTotal++;
                         counters.interstitial++;
@@ -329,14 +318,12 @@ namespace Telretor.Platform
 
             if (type == Type.Interstitial)
             {
-                Telretor.Settings.Settings.FetchSettings s = Settings.settings.interstitial.fetch;
-                if (s == Telretor.Settings.Settings.FetchSettings.OnAdvance) FetchInterstitial();
+                if (Settings.settings.interstitial.fetch == Telretor.Settings.Settings.FetchSettings.OnAdvance) FetchInterstitial();
             }
 
             if (type == Type.Incentivized)
             {
-                Telretor.Settings.Settings.FetchSettings f = Settings.settings.incentivized.fetch;
-                if (f == Telretor.Settings.Settings.FetchSettings.OnAdvance) FetchIncentivized();
+                if (Settings.settings.incentivized.fetch == Telretor.Settings.Settings.FetchSettings.OnAdvance) FetchIncentivized();
             }
         }           
             
@@ -369,8 +356,7 @@ namespace Telretor.Platform
         {
             Ad.action = action;
 
-            Internet.Type i = Internet.Status();
-            switch (i)
+            switch (Internet.Status())
             {
                 case Internet.Type.None:
                     action?.Invoke(Result.Failed);
@@ -423,8 +409,7 @@ namespace Telretor.Platform
 
                         case Type.Banner: ShowBanner(); break;
                         case Type.Interstitial:
-                            Telretor.Settings.Settings.FetchSettings f = Settings.settings.interstitial.fetch;
-                            switch (f)
+                            switch (Settings.settings.interstitial.fetch)
                             {
                                 case Telretor.Settings.Settings.FetchSettings.OnAdvance:
                                     if (Available(type))
@@ -551,8 +536,7 @@ namespace Telretor.Platform
 
         public static void Fetch(Type type)
         {
-            Internet.Type i = Internet.Status();
-            switch (i)
+            switch (Internet.Status())
             {
                 case Internet.Type.None: return;
             }
@@ -607,8 +591,7 @@ namespace Telretor.Platform
         
         private static void ShowPromotion()
         {
-            Telretor.Settings.Settings.DisplaySettings d = Settings.settings.promotion.display;
-            switch (d)
+            switch (Settings.settings.promotion.display)
             {
                 case Telretor.Settings.Settings.DisplaySettings.Display: provider.ShowPromotion(); break;
             }
@@ -616,8 +599,7 @@ namespace Telretor.Platform
         
         private static void ShowSquare(double x = 0, double y = 0)
         {
-            Telretor.Settings.Settings.DisplaySettings d = Settings.settings.square.display;
-            switch (d)
+            switch (Settings.settings.square.display)
             {
                 case Telretor.Settings.Settings.DisplaySettings.Display: provider.ShowSquare(x, y); break;
             }
@@ -625,14 +607,12 @@ namespace Telretor.Platform
         
         private static void ShowBanner()
         {
-            Telretor.Settings.Settings.BannerDisplaySettings d = Settings.settings.banner.display;
-            switch (d) { case Telretor.Settings.Settings.BannerDisplaySettings.None: break; default : provider.ShowBanner(); break; }
+            switch (Settings.settings.banner.display) { case Telretor.Settings.Settings.BannerDisplaySettings.None: break; default : provider.ShowBanner(); break; }
         }
         
         private static void ShowInterstitial()
         {
-            Telretor.Settings.Settings.DisplaySettings d = Settings.settings.interstitial.display;
-            switch (d)
+            switch (Settings.settings.interstitial.display)
             {
                 case Telretor.Settings.Settings.DisplaySettings.Display: provider.ShowInterstitial(); break;
             }
@@ -640,14 +620,12 @@ namespace Telretor.Platform
 
         private static void ShowIncentivized()
         {
-            Telretor.Settings.Settings.DisplaySettings d = Settings.settings.incentivized.display;
-            switch (d) { case Telretor.Settings.Settings.DisplaySettings.Display: provider.ShowIncentivized(); break; }
+            switch (Settings.settings.incentivized.display) { case Telretor.Settings.Settings.DisplaySettings.Display: provider.ShowIncentivized(); break; }
         }
 
         private static void ShowVideo()
         {
-            Telretor.Settings.Settings.DisplaySettings d = Settings.settings.incentivized.display;
-            switch (d) { case Telretor.Settings.Settings.DisplaySettings.Display: provider.ShowVideo(); break; }
+            switch (Settings.settings.incentivized.display) { case Telretor.Settings.Settings.DisplaySettings.Display: provider.ShowVideo(); break; }
         }
         
         #endregion
@@ -751,15 +729,13 @@ namespace Telretor.Platform
 
         private static bool IsIncentivizedAvailable()
         {
-            Telretor.Settings.Settings.DisplaySettings d = Settings.settings.incentivized.display;
-            if (d != Telretor.Settings.Settings.DisplaySettings.Display) return false;
+            if (Settings.settings.incentivized.display != Telretor.Settings.Settings.DisplaySettings.Display) return false;
             return provider.IsIncentivizedAvailable();
         }
 
         private static bool IsVideoAvailable()
         {
-            Telretor.Settings.Settings.DisplaySettings d = Settings.settings.incentivized.display;
-            if (d != Telretor.Settings.Settings.DisplaySettings.Display) return false;
+            if (Settings.settings.incentivized.display != Telretor.Settings.Settings.DisplaySettings.Display) return false;
             return provider.IsVideoAvailable();
         }
         

@@ -95,8 +95,7 @@ namespace Telretor.Platform
         
         private static void OnCommandCenterUpdateFunction()
         {
-            Publisher.Type p = Settings.settings.publisher;
-            switch (p)
+            switch (Settings.settings.publisher)
             {
                 case Publisher.Type.Telretor:
                     string interTimer = GameAnalyticsSDK.GameAnalytics.GetCommandCenterValueAsString("inter_timer", "30");

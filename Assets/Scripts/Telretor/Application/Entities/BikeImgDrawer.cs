@@ -16,8 +16,7 @@ public class BikeImgDrawer : Node
         Activate();
 
         bike.SetSkin(bikeData);
-        RenderTexture tex = new RenderTexture(512, 512, 24, RenderTextureFormat.Default);
-        camera.targetTexture = tex;
+        camera.targetTexture = new RenderTexture(512, 512, 24, RenderTextureFormat.Default);
         camera.Render();
 
         Deactivate();

@@ -217,8 +217,7 @@ namespace Telretor.Application.Entities
 
 		protected virtual void UpdateAnimations()
 		{
-			State anState = GetState();
-			switch (anState)
+			switch (GetState())
 			{
 				case State.None:
 				case State.Normal:

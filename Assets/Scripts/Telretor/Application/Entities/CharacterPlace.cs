@@ -64,9 +64,7 @@ public class CharacterPlace : Entity
 
 	protected virtual void Update()
 	{
-		Character.State characterState = character.GetState();
-
-		if (characterState == Character.State.Normal)
+		if (character.GetState() == Character.State.Normal)
 		{
 			text.Create();
 

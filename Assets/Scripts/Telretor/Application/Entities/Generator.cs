@@ -142,7 +142,7 @@ namespace Telretor.Application.Entities {
         protected override void GenerateRegular () {
             base.GenerateRegular ();
 
-            GenerationItem[] items = GenerationManager.GetCurrentType ().contents;
+            GenerationItem[] items;
 
             if (GenerationManager.GetPosition () > LevelsManager.GetLevelLength () - rampsNearFinishRestrictedDistance) {
                 items = GenerationManager.GetCurrentType ().contentsAllowedNearFinish;

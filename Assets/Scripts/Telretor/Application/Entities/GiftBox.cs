@@ -68,7 +68,7 @@ namespace Telretor.Application.Entities
             StopTweens();
 
             Sequence(
-                 RotateBy(0.2f, 0, 1980 - (float)GetRotationY(), 0).SetEase(Ease.OutSine)
+                 RotateBy(0.2f, 0, 1980 - GetRotationY(), 0).SetEase(Ease.OutSine)
                  );
 
             ChangeAlpha(1);

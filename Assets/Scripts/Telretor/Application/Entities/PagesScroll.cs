@@ -130,10 +130,7 @@ namespace Telretor.Application.Entities
         {
             if (!isDragging)
             {
-                float horizontal = scrollRect.horizontalNormalizedPosition;
-                float targetPos = GetHorizontalScrollTarget();
-
-                scrollRect.horizontalNormalizedPosition = Mathf.Lerp(horizontal, targetPos, Time.deltaTime * 15);
+                scrollRect.horizontalNormalizedPosition = Mathf.Lerp(scrollRect.horizontalNormalizedPosition, GetHorizontalScrollTarget(), Time.deltaTime * 15);
             }
         }
 

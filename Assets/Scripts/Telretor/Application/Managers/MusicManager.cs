@@ -63,12 +63,12 @@ namespace Telretor.Application.Managers
 		{
 			music?.StopTween(musicChangeTweenName, false);
 
-			music?.Sequence(music.Volume((double)SettingsManager.music.themeChangeFadeDuration, 0.0), music.Finish(() =>
+			music?.Sequence(music.Volume(SettingsManager.music.themeChangeFadeDuration, 0.0), music.Finish(() =>
 			{
 				music?.Stop();
 				music = Music.Play(newTheme, true);
 				music?.SetVolume(0.0);
-				music?.Sequence(music.Volume((double)SettingsManager.music.themeChangeFadeDuration, newTheme.volume)).SetId(musicChangeTweenName);
+				music?.Sequence(music.Volume(SettingsManager.music.themeChangeFadeDuration, newTheme.volume)).SetId(musicChangeTweenName);
 			})).SetId(musicChangeTweenName);
 		}
 	}

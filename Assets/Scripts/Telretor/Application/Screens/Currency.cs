@@ -224,12 +224,10 @@ namespace Telretor.Application.Screens
 
         protected virtual void UpdateCoins(int value)
         {
-            int amount = value;
-
             int prevCoinsCount = -1;
             bool soundDelay = false;
 
-            coinsText.Sequence(coinsText.Value(0.3f, CounterManager.values.coins - amount, CounterManager.values.coins, v =>
+            coinsText.Sequence(coinsText.Value(0.3f, CounterManager.values.coins - value, CounterManager.values.coins, v =>
             {
                 if (prevCoinsCount != (int)v && !soundDelay)
                 {
@@ -252,12 +250,10 @@ namespace Telretor.Application.Screens
 
         protected virtual void UpdateGems(int value)
         {
-            int amount = value;
-
             int prevGemsCount = -1;
             bool soundDelay = false;
 
-            gemsText.Sequence(gemsText.Value(0.3f, CounterManager.values.gems - amount, CounterManager.values.gems, v =>
+            gemsText.Sequence(gemsText.Value(0.3f, CounterManager.values.gems - value, CounterManager.values.gems, v =>
             {
                 if (prevGemsCount != (int)v && !soundDelay)
                 {

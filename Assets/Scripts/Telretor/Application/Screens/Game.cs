@@ -123,8 +123,7 @@ namespace Telretor.Application.Screens
 
 			var delay = 0.75f;
 
-			var showCoins = collectedText.GetTween("showCoins");
-			if (showCoins != null)
+			if (collectedText.GetTween("showCoins") != null)
 			{
 				delay = 0.0f;
 			}

@@ -52,11 +52,11 @@ namespace Telretor.Application.Screens
         //- Protected Virtual
         protected virtual void OnApplicationStarted()
         {
-            Sequence(Value((double)fadeTime, 1f, 0f, (float v) => 
+            Sequence(Value(fadeTime, 1f, 0f, (float v) => 
                 {
                     canvasGroup.alpha = v;
                 }),
-                Delay((double)fadeTime),
+                Delay(fadeTime),
                 Complete(() => 
                 {
                     Hide();
