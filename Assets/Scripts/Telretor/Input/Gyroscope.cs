@@ -25,7 +25,7 @@ namespace Telretor
                     break;
             }
 
-            return new Vector3(0f, 0f, 0f);
+            return Vector3.zero;
         }
 
         public static State ChangeState(State state)

@@ -25,7 +25,7 @@ namespace Telretor.Application.Entities
         {
             base.OnEnable();
 
-            var isNeedShowGift = CounterManager.values.level > 0 && CounterManager.values.level % 3 == 0;
+            var isNeedShowGift = CounterManager.values.level > 0 && CounterManager.values.level % GiftManager.levelsPerGift == 0;
             var received = GiftManager.IsGiftReceived();
             if (isNeedShowGift && !received)
             {

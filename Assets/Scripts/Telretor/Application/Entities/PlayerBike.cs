@@ -88,7 +88,7 @@ public class PlayerBike : Bike
 	{
 		if (character.IsAnyPointsGrounded() && isPerfectBoost)
 		{
-			steer.LerpRotationZ(60 * perfectBoostSteerRotationSide * character.GetNormalizedBoostValue(), 0.15f);
+			steer.LerpRotationZ(60 * perfectBoostSteerRotationSide * character.GetNormalizedBoostValue(), Character.rotationInterpolationZ);
 		}
 		else
 		{

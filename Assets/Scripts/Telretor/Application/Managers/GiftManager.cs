@@ -7,7 +7,7 @@ namespace Telretor.Application.Managers
 		#region Properties
 
 		//- A gift box waits on the finish of every third level
-		const int levelsPerGift = 3;
+		public const int levelsPerGift = 3;
 
 		static bool collected;
 

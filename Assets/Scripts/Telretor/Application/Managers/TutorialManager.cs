@@ -15,7 +15,7 @@ namespace Telretor.Application.Managers
 
         static bool isHintShowed = false;
         static string timeScaleTweenName = "TimeScaleTween";
-        static float currentTimeScale = 1f;
+        static float currentTimeScale = Times.targetTimeScale;
 
         static bool isPlayerGrounded => PlayerManager.player.IsGrounded();
         static bool isPointerPressed => ControlManager.action;
@@ -110,7 +110,7 @@ namespace Telretor.Application.Managers
 
         static void OnPlayerLanded(bool perfect, int flips)
         {
-            StartTimeScale(0.5f, 1f);
+            StartTimeScale(0.5f, Times.targetTimeScale);
         }
 
         static void OnTutorialFinishRequest()
@@ -129,7 +129,7 @@ namespace Telretor.Application.Managers
         {
             isHintShowed = false;
             Events.OnTutorialDragHintHideRequest();
-            StartTimeScale(0.5f, 1f);
+            StartTimeScale(0.5f, Times.targetTimeScale);
         }
         static void StartReleaseHint(float duration = 0.5f)
         {
@@ -159,7 +159,7 @@ namespace Telretor.Application.Managers
         {
             isHintShowed = false;
             Events.OnTutorialFlipHintHideRequest();
-            StartTimeScale(0.5f, 1f);
+            StartTimeScale(0.5f, Times.targetTimeScale);
         }
 
         static void StartTimeScale(float duration, float endTimeScale)
