@@ -266,7 +266,7 @@ namespace Telretor.Application.Entities {
 
     public class GeneratorRoad : Generator {
         protected override void OnGenerationUpdateRequest () {
-            GenerationManager.SetPosition (latestGeneratedItem.GetLength ());
+            GenerationManager.AdvancePosition (latestGeneratedItem.GetLength ());
         }
 
         protected override void OnGenerationClearRequest () {

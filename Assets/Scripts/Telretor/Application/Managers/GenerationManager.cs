@@ -81,7 +81,7 @@ namespace Telretor.Application.Managers
 		}
 
 		//- Advances the cursor by the length of the latest road
-		public static void SetPosition(float length)
+		public static void AdvancePosition(float length)
 		{
 			position += length;
 		}

@@ -12,7 +12,7 @@ namespace Telretor.Application.Screens
 {
     public class ResetSplash : Screen
     {
-        [Header("BackgroundPromo References")]
+        [Header("ResetSplash References")]
         public Node background;
 
         //- Override
