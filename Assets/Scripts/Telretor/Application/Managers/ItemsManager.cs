@@ -60,7 +60,7 @@ namespace Telretor.Application.Managers
 			public BikeData bikeData;
 		}
 
-		const int cellsCountOnPage = 8;
+		public const int cellsCountOnPage = 8;
 
 		static BikeData[] bikes => SettingsManager.items.bikes;
 

@@ -19,7 +19,7 @@ namespace Telretor.Application.Screens {
 
         private float pagesYHiddenPosition;
 
-        protected int cellsCountOnPage { get { return 8; } }
+        protected int cellsCountOnPage { get { return ItemsManager.cellsCountOnPage; } }
 
         protected virtual void Awake() {
             Start();
